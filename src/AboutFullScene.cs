@@ -75,7 +75,7 @@ public class AboutFullScene : SceneManagerBase {
 	
     protected override void LoadBackScene(S2D_Clickable clickable)
     {
-        if (AppState.Instance.fullInfoBackScene == FullInfoBackScene.MainMenu)
+        if (AppState.Instance.fullInfoBackScene == FullInfoBackScene.StartScene)
         {
             _backSceneName = "01a_Start";
         }

@@ -194,7 +194,7 @@ public class AppModel
             {
                 // A locked mobile build is split by whether the player has reviewed the game.
                 bool wasReviewed = PersistentData.GetBool("wasReviewed");
-                return wasReviewed ? GameUnlockType.DemoReviewed : GameUnlockType.DemoNotReviewed;
+                return wasReviewed ? GameUnlockType.FreeWithReview : GameUnlockType.FreeNoReview;
             }
             else
             {

@@ -35,7 +35,7 @@ public class AppState
     public float lastDefuseTime = 207.234f;
 
     public bool reviewJustAskedFor = false;
-    public ReviewAskBackScene reviewAskBackScene = ReviewAskBackScene.SelectModule;
-    public FullInfoBackScene fullInfoBackScene = FullInfoBackScene.GameplayEnds;
+    public ReviewAskBackScene reviewAskBackScene = ReviewAskBackScene.StartScene;
+    public FullInfoBackScene fullInfoBackScene = FullInfoBackScene.LoadingScene;
 
 }

@@ -97,7 +97,7 @@ public class CameraNavigation : MonoBehaviour {
 
 		// With joystick input the virtual pointer goes back to the module that was left, so focus
 		// stays where it was.
-		if (CurrentlyHoveredOver != null && MenuNavigation.I.CurrentMode == InputMode.Joystick) {
+		if (CurrentlyHoveredOver != null && MenuNavigation.I.CurrentMode == NavigationMode.FocusBased) {
 			VirtualPointer.I.MoveTo(CurrentlyHoveredOver.GetComponent<FocusableBombElement>().MyTransform.position);
 		}
 		CurrentlyHoveredOver = null;

@@ -66,7 +66,7 @@ public class CreditsScene : SceneManagerBase
         {
             // The reward scene opens only when the game is locked and the remote key exists and is
             // true. A missing key leads to the no-reward scene.
-            if(AppModel.Instance.GameUnlockState() == GameUnlockType.Locked && ServerGameConfig.HasKey(_reviewAskEnabledRemoteKey) && ServerGameConfig.GetBool(_reviewAskEnabledRemoteKey, false))
+            if(AppModel.Instance.GameUnlockState() == GameUnlockType.FreeNoReview && ServerGameConfig.HasKey(_reviewAskEnabledRemoteKey) && ServerGameConfig.GetBool(_reviewAskEnabledRemoteKey, false))
             {               
                 if(Debug.isDebugBuild)
                     Debug.Log("Asking for review enabled in Remote Settings");
@@ -82,19 +82,19 @@ public class CreditsScene : SceneManagerBase
 
     void OpenDataPrivacyUrl(S2D_Clickable clicked)
     {
-        _privacySettingsButton.ReEnable("temp", hasToRunAction:false);
+        _privacySettingsButton.ReEnable("temp", false);
         DataPrivacy.FetchPrivacyUrl(OpenUrl, OnFailure);
     }
 
     void OnFailure(string reason)
     {
-        _privacySettingsButton.ReEnable("temp", hasToRunAction:false);
+        _privacySettingsButton.ReEnable("temp", false);
         Debug.LogWarning(string.Format("Failed to get data privacy url: {0}", reason));
     }
 
     void OpenUrl(string url)
     {
-        _privacySettingsButton.ReEnable("temp", hasToRunAction:false);
+        _privacySettingsButton.ReEnable("temp", false);
         // Lets OnApplicationFocus refresh the opt-out status once, when the player returns.
         urlOpened = true;
         Application.OpenURL(url);

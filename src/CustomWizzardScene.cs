@@ -76,7 +76,7 @@ public class CustomWizzardScene : SceneManagerBase
     {
         AppState.Instance.customModulesList.Clear();
 
-        var availableList = ModuleDefinitions.ModuleListForVersionState(forPKTonly: true);
+        var availableList = ModuleDefinitions.ModuleListForVersionState(true);
               
         foreach (SlotModulePicker picker in _slotModulesController.SlotModulePickers)
         {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using FenteTor.Audio.SFX;
 using FenteTor.UI;
 using UnityEngine;
 

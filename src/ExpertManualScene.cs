@@ -1,4 +1,3 @@
-using FenteTor.Audio.SFX;
 using FenteTor.GameInput;
 using FenteTor.UI;
 using System.Collections;

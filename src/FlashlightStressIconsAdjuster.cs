@@ -27,7 +27,7 @@ public class FlashlightStressIconsAdjuster : MonoBehaviour
     {
         // Every non-touch mode is treated as a controller or keyboard; the platform picks which
         // prompt and label to show.
-        if (currentMode == NavigationMode.KeyboardMouse) //doesnt differentiate between Keyboard, Mouse, or combined right now
+        if (currentMode != NavigationMode.TouchBased) //doesnt differentiate between Keyboard, Mouse, or combined right now
         {
             if (Platform.Current == PlatformType.Nintendo)
             {

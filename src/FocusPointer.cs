@@ -3,7 +3,7 @@ using FenteTor.UI;
 using UnityEngine;
 
 /// <summary>
-/// Animated focus frame that follows focused bomb elements in mouse navigation, with a glow and
+/// Animated focus frame that follows focused bomb elements in focus navigation, with a glow and
 /// particles matched to the element shape.
 /// </summary>
 public class FocusPointer : NonSpawnSingletonGO<FocusPointer>
@@ -100,7 +100,7 @@ public class FocusPointer : NonSpawnSingletonGO<FocusPointer>
     void Start()
     {
         ApplyIcon(CursorIcon.None);
-        // It starts fully transparent and inactive until mouse mode turns it on.
+        // It starts fully transparent and inactive until focus mode turns it on.
         HidePointer(0f);
         SetPointerActive(false);
         SelfSpawnSingletonGO<MenuNavigation>.I.E_NavigationModeChanged += OnNavigationModeChanged;
@@ -118,7 +118,7 @@ public class FocusPointer : NonSpawnSingletonGO<FocusPointer>
 
     void OnNavigationModeChanged(NavigationMode currentMode)
     {
-        if (currentMode != NavigationMode.Mouse)
+        if (currentMode != NavigationMode.FocusBased)
         {
             SetPointerActive(false);
         }
@@ -223,8 +223,8 @@ public class FocusPointer : NonSpawnSingletonGO<FocusPointer>
         {
             return;
         }
-        // Glow shape and size follow the frame only while shown, available and in mouse mode.
-        if (SelfSpawnSingletonGO<MenuNavigation>.I.CurrentMode != NavigationMode.Mouse)
+        // Glow shape and size follow the frame only while shown, available and in focus mode.
+        if (SelfSpawnSingletonGO<MenuNavigation>.I.CurrentMode != NavigationMode.FocusBased)
         {
             return;
         }
@@ -302,8 +302,8 @@ public class FocusPointer : NonSpawnSingletonGO<FocusPointer>
         {
             Debug.Log("[FocusPointer] Set active: " + isActive);
         }
-        // The pointer can never be activated outside mouse mode.
-        if (isActive && (SelfSpawnSingletonGO<MenuNavigation>.I.CurrentMode != NavigationMode.Mouse))
+        // The pointer can never be activated outside focus mode.
+        if (isActive && (SelfSpawnSingletonGO<MenuNavigation>.I.CurrentMode != NavigationMode.FocusBased))
         {
             return;
         }
@@ -351,7 +351,7 @@ public class FocusPointer : NonSpawnSingletonGO<FocusPointer>
             SetPointerActive(true);
         }
 
-        if (SelfSpawnSingletonGO<MenuNavigation>.I.CurrentMode != NavigationMode.Mouse)
+        if (SelfSpawnSingletonGO<MenuNavigation>.I.CurrentMode != NavigationMode.FocusBased)
         {
             return;
         }
@@ -400,9 +400,9 @@ public class FocusPointer : NonSpawnSingletonGO<FocusPointer>
 
         IsShown = false;
 
-        // IsShown is cleared in every mode, but the fade runs only in mouse mode, since other
+        // IsShown is cleared in every mode, but the fade runs only in focus mode, since other
         // modes deactivate the objects.
-        if (SelfSpawnSingletonGO<MenuNavigation>.I.CurrentMode != NavigationMode.Mouse)
+        if (SelfSpawnSingletonGO<MenuNavigation>.I.CurrentMode != NavigationMode.FocusBased)
         {
             return;
         }

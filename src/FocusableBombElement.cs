@@ -2,8 +2,8 @@ using UnityEngine;
 using FenteTor.UI;
 
 /// <summary>
-/// Focusable element that moves the shared FocusPointer and sets its icon when hovered with a
-/// mouse.
+/// Focusable element that moves the shared FocusPointer and sets its icon when hovered in focus
+/// mode.
 /// </summary>
 [ExecuteInEditMode]
 public class FocusableBombElement : FocusableElement
@@ -56,9 +56,9 @@ public class FocusableBombElement : FocusableElement
     private void OnHighlightStart()
     {
         _isHoveredOver = true;
-        if (MenuNavigation.I.CurrentMode == NavigationMode.Mouse)
+        if (MenuNavigation.I.CurrentMode == NavigationMode.FocusBased)
         {
-            // The pointer follows only in mouse mode; other navigation modes leave it where it is.
+            // The pointer follows only in focus mode; other navigation modes leave it where it is.
             FocusPointer.I.MoveFocusPointer(this);
             FocusPointer.I.ApplyIcon(_hoveredOverCursorIcon);
         }
@@ -70,7 +70,7 @@ public class FocusableBombElement : FocusableElement
 
     private void OnTouchDown()
     {
-        if (MenuNavigation.I.CurrentMode == NavigationMode.Mouse)
+        if (MenuNavigation.I.CurrentMode == NavigationMode.FocusBased)
         {
             // CursorIcon.None keeps the hover icon shown while the element is pressed.
             if (_pressedDownCursorIcon != CursorIcon.None)
@@ -85,7 +85,7 @@ public class FocusableBombElement : FocusableElement
 
     private void OnTouchEntered()
     {
-        if (MenuNavigation.I.CurrentMode == NavigationMode.Mouse)
+        if (MenuNavigation.I.CurrentMode == NavigationMode.FocusBased)
         {
             if (_pressedDownCursorIcon != CursorIcon.None)
             {
@@ -96,7 +96,7 @@ public class FocusableBombElement : FocusableElement
     }
     private void OnTouchUp()
     {
-        if (MenuNavigation.I.CurrentMode == NavigationMode.Mouse)
+        if (MenuNavigation.I.CurrentMode == NavigationMode.FocusBased)
         {
             // Gestures come back on release and on exit, so a press is never left blocking
             // navigation.
@@ -113,7 +113,7 @@ public class FocusableBombElement : FocusableElement
 
     private void OnTouchExit()
     {
-        if (MenuNavigation.I.CurrentMode == NavigationMode.Mouse)
+        if (MenuNavigation.I.CurrentMode == NavigationMode.FocusBased)
         {
             FocusNavigationManager.I.GesturesDisabled = false;
             if (_pressedDownCursorIcon != CursorIcon.None)

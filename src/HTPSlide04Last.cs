@@ -50,7 +50,7 @@ public class HTPSlide04Last : HTPSlide, IRepeatedMovementListener
         }
 
         // Only d-pad navigation is handled here; pointer users use the arrows.
-        if (SelfSpawnSingletonGO<MenuNavigation>.I.CurrentMode != MenuNavigationMode.UsingDpad)
+        if (SelfSpawnSingletonGO<MenuNavigation>.I.CurrentMode != NavigationMode.FocusBased)
         {
             return;
         }

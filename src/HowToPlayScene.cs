@@ -150,8 +150,8 @@ public class HowToPlayScene : SceneManagerBase, IRepeatedMovementListener
 	public override void OnGameButtonDown(GameButton clicked,
 		S2D_GameButtonTriggerer triggerer)
 	{
-		// Confirm advances the slide, then still passes on to the base handler.
-		if (clicked == GameButton.Confirm)
+		// Activate advances the slide, then still passes on to the base handler.
+		if (clicked == GameButton.Activate)
 		{
 			this.OnRightArrowClicked(null);
 		}
@@ -202,9 +202,8 @@ public class HowToPlayScene : SceneManagerBase, IRepeatedMovementListener
 
 	public void OnRepeatedMovement(Vector2 repeatedMovement, S2D_RepeatedMovementTriggerer triggerer)
 	{
-		// Left and right movement only changes slides in spatial navigation; in other modes it is
-		// left to focus navigation.
-		if (MenuNavigation.I.CurrentMode != NavigationMode.Spacial)
+		// Left and right movement only changes slides in focus based navigation.
+		if (MenuNavigation.I.CurrentMode != NavigationMode.FocusBased)
 		{
 			return;
 		}

@@ -15,7 +15,7 @@ public class LabelTranslator : MonoBehaviour
 	protected bool					addDashesToButton;
 	[SerializeField]
 	protected bool					_useCustomLabel;
-	[HideWhenFalse("_useCustomLabel", false)]
+	[HideWhenFalse("_useCustomLabel")]
 	[SerializeField]
 	protected TextMeshProUGUI		_customLabel;
 	[Space(10)]

@@ -11,25 +11,25 @@ public class ManualContent_ButtonImage : ManualContent
   #region Variables
 
   [SerializeField] private Image _targetImage;
-  [SerializeField] private CALRABEX_BVB_ColorSwap_Image _targetBvb;
-  [SerializeField] private CALRABEX_Button _myButton;
+  [SerializeField] private S2D_BVB_ColorSwap_Image _targetBvb;
+  [SerializeField] private S2D_Button _myButton;
 
   /// <summary>
   /// When the field is unset, falls back to this GameObject's component and caches it in the field.
   /// </summary>
-  private CALRABEX_BVB_ColorSwap_Image _targetBvbRef {
+  private S2D_BVB_ColorSwap_Image _targetBvbRef {
     get {
       if (_targetBvb == null) {
-        _targetBvb = GetComponent<CALRABEX_BVB_ColorSwap_Image>();
+        _targetBvb = GetComponent<S2D_BVB_ColorSwap_Image>();
       }
       return _targetBvb;
     }
   }
   
-  private CALRABEX_Button _myButtonRef {
+  private S2D_Button _myButtonRef {
     get {
       if (_myButton == null) {
-        _myButton = GetComponent<CALRABEX_Button>();
+        _myButton = GetComponent<S2D_Button>();
       }
       return _myButton;
     }

@@ -12,7 +12,7 @@ public class ManualContent_ButtonText : ManualContent
   #region Variables
 
   [SerializeField] private TextMeshProUGUI _targetLabel;
-  [SerializeField] private CALRABEX_BVB_ColorSwap_TextMeshProUGUI _targetBvb;
+  [SerializeField] private S2D_BVB_ColorSwap_TextMeshProUGUI _targetBvb;
   [SerializeField] private LocalizedString _localizationTerm;
 
   [SerializeField] private bool _addPrefix = true;

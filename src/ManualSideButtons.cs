@@ -2,7 +2,7 @@ using FenteTor.UI;
 using UnityEngine;
 using UnityEngine.UI; //Image
 using FenteTor.GameInput; //Game input
-using FenteTor.Audio.SFX; //SFX
+using FenteTor.Audio; //SFX
 
 public class ManualSideButtons : MonoBehaviour, IGameButtonsListener
 {

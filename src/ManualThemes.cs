@@ -183,7 +183,7 @@ public class ManualThemes : NonSpawnSingletonGO<ManualThemes> {
 	/// end must run last so that it wins over both branches.
 	/// </summary>
 	private void SetMarginsAndFont(CameraResolution resolution) {
-		if(!Platform.IsTouchOnly && resolution.ScreenType != ScreenType.Standard) {
+		if(!Platform.IsTouchOnly && resolution.ScreenType != ScreenType.FullHD) {
 			_contentBox.offsetMin = new Vector2(240, 0);
 			_contentBox.offsetMax = new Vector2(-240, 0);
 		} else {
@@ -200,7 +200,7 @@ public class ManualThemes : NonSpawnSingletonGO<ManualThemes> {
 			_maxFontMultiplier = 1.8f;
 		}
 
-		if (Platform.IsEditor && resolution.ScreenType == ScreenType.Standard) {
+		if (Platform.IsEditor && resolution.ScreenType == ScreenType.FullHD) {
 			_contentBox.offsetMin = new Vector2(62, 0);
 			_contentBox.offsetMax = new Vector2(-62, 0);
 			_maxFontMultiplier = 1.6f;

@@ -37,7 +37,7 @@ public class MenuBackgroundElemet : MonoBehaviour {
 
         myRectTransform = GetComponent<RectTransform>();
         originalPosition = myRectTransform.anchoredPosition;
-        if (myDirection != AnimationDirection.Static)
+        if (myDirection != AnimationDirection.none)
         {
             StartCoroutine(MoveAnimation());
         }
@@ -79,9 +79,9 @@ public class MenuBackgroundElemet : MonoBehaviour {
     {
         float initialWait = Random.Range(0, 10.0f);
         yield return new WaitForSeconds(initialWait);
-        // Setting the direction to Static stops the loop only after the current out-and-back cycle
+        // Setting the direction to none stops the loop only after the current out-and-back cycle
         // finishes.
-        while (myDirection != AnimationDirection.Static)
+        while (myDirection != AnimationDirection.none)
         {
             DrawTargetPosition();
 

@@ -184,14 +184,14 @@ public class Module : MonoBehaviour
         }
 
         /// <summary>
-        /// Per-module share of the countdown; the field names lag the enum, so Begginer uses normal
+        /// Per-module share of the countdown; the field names lag the enum, so Beginner uses normal
         /// time and Normal uses challenge time.
         /// </summary>
         public int TimeToDisarm()
         {
                 int time = 0;
 
-                if (AppState.Instance.currentTimeDifficulty == TimeDifficulty.Begginer)
+                if (AppState.Instance.currentTimeDifficulty == TimeDifficulty.Beginner)
                 {
                         time = normalTimeToDisarm;
                 }

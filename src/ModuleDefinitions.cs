@@ -219,7 +219,7 @@ public class ModuleDefinitions : MonoBehaviour
 
         GameUnlockType gameUnlockState = AppModel.Instance.GameUnlockState();
 
-        if (gameUnlockState == GameUnlockType.Free)
+        if (gameUnlockState == GameUnlockType.FreeNoReview)
         {
             return firstTimeModulesList;
         }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityTemplateProjects;
 
 // numbers in the sequences:  0 - grey    1 - yellow   2 - green    3 - blue
 

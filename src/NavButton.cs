@@ -92,7 +92,7 @@ public class NavButton : MonoBehaviour {
         {
             myZoomIcon = GetComponentInChildren<ZoomInIconBehaviour>();
         }
-        myZoomIcon.EnableIcon();
+        myZoomIcon.EnableIcon(false);
     }
 
     #region for controlled crafts collider thing

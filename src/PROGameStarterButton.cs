@@ -57,7 +57,7 @@ public class PROGameStarterButton : MonoBehaviour
     {
         AppState.Instance.customModulesList.Clear();
 
-        var availableList = ModuleDefinitions.ModuleListForVersionState(forPKTonly: true);
+        var availableList = ModuleDefinitions.ModuleListForVersionState(true);
               
         // A module picked in two slots is added twice. Slots left on "random" add nothing here.
         foreach (SlotModulePicker picker in ModulesPickersController.SlotModulePickers)

@@ -57,7 +57,7 @@ public static class PersistentData
         }
     }
 
-    public static int GetInt(string key, int defaultValue)
+    public static int GetInt(string key, int defaultValue = 0)
     {
         if (_saveLoadTool == null)
         {
@@ -114,7 +114,7 @@ public static class PersistentData
     /// <summary>
     /// Bools are stored as ints 1 or 0. Only a stored 1 reads as true.
     /// </summary>
-    public static bool GetBool(string key, bool defaultValue)
+    public static bool GetBool(string key, bool defaultValue = false)
     {
         if (_saveLoadTool == null)
         {

@@ -7,7 +7,7 @@ public class Platform : MonoBehaviour
 	{
 		get
 		{
-			if (_current == PlatformType.UNDEFINED)
+			if (_current == PlatformType.Undefined)
 			{
 				_current = PlatformType.PC;
 				
@@ -115,5 +115,5 @@ public class Platform : MonoBehaviour
 	}
 	
 	//Backing fields
-	private static PlatformType _current = PlatformType.UNDEFINED;
+	private static PlatformType _current = PlatformType.Undefined;
 }

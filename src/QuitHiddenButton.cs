@@ -18,19 +18,19 @@ public class QuitHiddenButton : MonoBehaviour, IGameButtonsListener
         debugInfoPanel.SetVisible();
     }
     
-    public void OnGameButtonDown(GameButton clicked, CALRABEX_GameButtonTriggerer triggerer)
+    public void OnGameButtonDown(GameButton clicked, S2D_GameButtonTriggerer triggerer)
     {
         // Tracks the hold state only. The panel opens on a later FixFlashlight release.
         if (clicked == GameButton.MenuOptions)
             _isMenuButtonHeld = true;
     }
 
-    public void OnGameButtonHeld(GameButton clicked, CALRABEX_GameButtonTriggerer triggerer)
+    public void OnGameButtonHeld(GameButton clicked, S2D_GameButtonTriggerer triggerer)
     {
         
     }
 
-    public void OnGameButtonUp(GameButton clicked, CALRABEX_GameButtonTriggerer triggerer)
+    public void OnGameButtonUp(GameButton clicked, S2D_GameButtonTriggerer triggerer)
     {
         if (clicked == GameButton.MenuOptions)
             _isMenuButtonHeld = false;

@@ -22,7 +22,7 @@ public static class ServerGameConfig
         return RemoteSettings.GetString(remoteSettingKey, defaultValue);
     }
 
-    public static bool GetBool(string remoteSettingKey, bool defaultValue)
+    public static bool GetBool(string remoteSettingKey, bool defaultValue = false)
     {
         return RemoteSettings.GetBool(remoteSettingKey, defaultValue);
     }

@@ -7,8 +7,8 @@ public class StartingStoryPanel : MonoBehaviour {
     public StartingStory startingStory;
 
     void OnTouchDown() {
-        // Skipped in keyboard mode so a key press on the panel doesn't skip the story.
-        if (SelfSpawnSingletonGO<FenteTor.UI.MenuNavigation>.I.CurrentMode != FenteTor.UI.NavigationMode.Keyboard) {
+        // Skipped in focus based mode so a key press on the panel doesn't skip the story.
+        if (SelfSpawnSingletonGO<FenteTor.UI.MenuNavigation>.I.CurrentMode != FenteTor.UI.NavigationMode.FocusBased) {
             startingStory.SkipAnimations();
         }
     }

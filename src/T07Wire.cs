@@ -83,7 +83,7 @@ public class T07Wire : MonoBehaviour {
 	void OnTouchDown() {
 		// In focus mode the cut happens on touch up instead, so a press that only moves focus does
 		// not cut.
-		if( SelfSpawnSingletonGO<MenuNavigation>.I.CurrentMode == MenuMode.Focus ) {
+		if( SelfSpawnSingletonGO<MenuNavigation>.I.CurrentMode == NavigationMode.FocusBased ) {
 			// Only joystick/mouse/keyboard can change the focus
 			// touch keeps it
 			return;
@@ -96,7 +96,7 @@ public class T07Wire : MonoBehaviour {
 
 	// Touch events
 	void OnTouchUp() {
-		if( SelfSpawnSingletonGO<MenuNavigation>.I.CurrentMode != MenuMode.Focus ) {
+		if( SelfSpawnSingletonGO<MenuNavigation>.I.CurrentMode != NavigationMode.FocusBased ) {
 			return;
 		}
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityTemplateProjects;
 
 /// <summary>
 /// Light button that cycles through its colour sequence until stopped; the colour shown when it

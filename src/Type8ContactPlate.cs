@@ -192,12 +192,12 @@ public class Type8ContactPlate : MonoBehaviour, IMovementListener
     }
 
     /// <summary>
-    /// Controller drag runs only while touched, in default nav mode, and only away from the twin.
+    /// Controller drag runs only while touched, in focus based nav mode, and only away from the twin.
     /// It moves the pointer by movement.y × 0.09 × deltaTime.
     /// </summary>
     public void OnMovement (Vector2 movement, S2D_MovementTriggerer triggerer) {
         if (!_isTouched) return;
-        if (SelfSpawnSingletonGO<MenuNavigation>.I.CurrentMode != MenuNavigation.NavMode.DEFAULT) return;
+        if (SelfSpawnSingletonGO<MenuNavigation>.I.CurrentMode != NavigationMode.FocusBased) return;
         if (IsNorthern && movement.y < 0) return;
         if (!IsNorthern && movement.y > 0) return;
 

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using FenteTor;
 using UnityEngine;
-using UnityTemplateProjects;
 
 /// <summary>
 /// Toggle button on the sliding letter panel; every press or release asks the controller to recheck

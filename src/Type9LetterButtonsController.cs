@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityTemplateProjects;
 
 /// <summary>
 /// Holds the correct letter combination and opens the second door only when exactly the required

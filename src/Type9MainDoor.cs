@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using UnityTemplateProjects;
 using FenteTor.UI;
 
 /// <summary>

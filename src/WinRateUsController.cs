@@ -102,11 +102,11 @@ public class WinRateUsController : MonoBehaviour
         }
     }
     /// <summary>
-    /// Only LockedDemo shows the reward popup; other unlock states show nothing.
+    /// Only FreeNoReview shows the reward popup; other unlock states show nothing.
     /// </summary>
     void OpenCorrectPopup()
     {
-        if (AppModel.Instance.GameUnlockState() == GameUnlockType.LockedDemo)
+        if (AppModel.Instance.GameUnlockState() == GameUnlockType.FreeNoReview)
         {
             rateForRewardPopup.ShowPopup();
         }

@@ -31,7 +31,7 @@ namespace FenteTor.Audio
         bool _isLooping = true;
 
 
-		CALRABEX_AudioClip _currentClip;
+		S2D_AudioClip _currentClip;
 		float _tempVolumeMultiplier = 1f;
 
 		
@@ -39,7 +39,7 @@ namespace FenteTor.Audio
 		IEnumerator _tempUpFader = null;
 		IEnumerator _musicBlender = null;
 
-		CALRABEX_AudioClip _currentTargetClip;
+		S2D_AudioClip _currentTargetClip;
 
 
 
@@ -267,7 +267,7 @@ namespace FenteTor.Audio
 		/// </summary>
 		/// <param name="musicClip">Music clip to play</param>
         /// <param name="customFadingOptions">Custom fading options for this fade between current and this clip.</param>
-		public void PlayMusic(CALRABEX_AudioClip musicClip, MusicFadingOptions customFadingOptions = null)
+		public void PlayMusic(S2D_AudioClip musicClip, MusicFadingOptions customFadingOptions = null)
 		{
 			// Requesting the clip that is already playing, or already being blended to, is ignored
 			// so the track does not restart.
@@ -404,7 +404,7 @@ namespace FenteTor.Audio
         /// <returns>Coroutines.</returns>
         /// <param name="newMusicClip">New music clip.</param>
         /// <param name="fadingOptions">Fading options</param>
-		IEnumerator CoR_BlendMusic(CALRABEX_AudioClip newMusicClip, MusicFadingOptions fadingOptions)
+		IEnumerator CoR_BlendMusic(S2D_AudioClip newMusicClip, MusicFadingOptions fadingOptions)
 		{	
 			// Unscaled time throughout, so blends continue while Time.timeScale is 0.
 			if(Debug.isDebugBuild)

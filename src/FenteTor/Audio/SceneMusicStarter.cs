@@ -12,7 +12,7 @@ namespace FenteTor.Audio
         [Header("Music To Play")]
 
         [SerializeField]
-        CALRABEX_AudioClip _musicToPlay;
+        S2D_AudioClip _musicToPlay;
 
         [SerializeField]
         float _delay;

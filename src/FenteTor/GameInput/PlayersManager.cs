@@ -25,11 +25,11 @@ namespace FenteTor.GameInput {
 
 		private void InitializePlayers() {
 			PlayerNo[] values = (PlayerNo[]) Enum.GetValues(typeof(PlayerNo));
-			// The capacity is one less than the enum count because PlayerNo.None is skipped.
+			// The capacity is one less than the enum count because PlayerNo.Any is skipped.
 			_players = new List<Player>(values.Length - 1);
 			
 			foreach (PlayerNo p in values) {
-				if (p == PlayerNo.None) {
+				if (p == PlayerNo.Any) {
 					continue;
 				}
 				
@@ -55,7 +55,7 @@ namespace FenteTor.GameInput {
 				}
 			}
 
-			// An unknown playerNo, including None, falls back to the first player. If the list is
+			// An unknown playerNo, including Any, falls back to the first player. If the list is
 			// empty this throws.
 			return _players[0];
 		}

@@ -1,6 +1,12 @@
 using UnityEngine;
 
 namespace FenteTor.GameInput {
+	public interface IGameButtonsListener {
+		void OnGameButtonDown(GameButton gameButton, S2D_GameButtonTriggerer triggerer);
+		void OnGameButtonHeld(GameButton gameButton, S2D_GameButtonTriggerer triggerer);
+		void OnGameButtonUp(GameButton gameButton, S2D_GameButtonTriggerer triggerer);
+	}
+
 	/// <summary>
 	/// This relays one GameButton to every IGameButtonsListener on the same GameObject.
 	/// </summary>

@@ -6,6 +6,12 @@ using UnityEngine;
 
 namespace FenteTor.UI
 {
+  public enum NoFocusBehaviour
+  {
+    PreferCurrentCursorPosition,
+    PreferClosessToScreenCentre
+  }
+
   /// <summary>
   /// Class handling focusing of FocusableElement components to
   /// provide easy navigation through UI, buildings, etc via keyboard/gamepad

@@ -6,6 +6,13 @@ using Random = UnityEngine.Random;
 
 namespace FenteTor.UI
 {
+  public enum NavigationMode
+  {
+    CursorBased,
+    FocusBased,
+    TouchBased
+  }
+
   public class MenuNavigation : SelfSpawnSingletonGO<MenuNavigation>
   {
     public delegate void NavigationModeChanged(NavigationMode currentMode);

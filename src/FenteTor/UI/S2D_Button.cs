@@ -1,10 +1,17 @@
 using System.Collections;
 using UnityEngine;
-using SfxPlayer = FenteTor.Audio.SFX.Player;
 
 
 namespace FenteTor.UI
 {
+    public enum S2D_ButtonVisualState
+    {
+        Normal,
+        Highlighted,
+        Pressed,
+        Disabled
+    }
+
     /// <summary>
     /// Button with visual states, optional show and hide animations, a click sound and a delay
     /// before its action fires.
@@ -169,8 +176,8 @@ namespace FenteTor.UI
 
         void ResetVisualState()
         {
-            // Disabled always takes priority over Idle when a state is reset.
-            CurrentState = IsDisabled ? S2D_ButtonVisualState.Disabled : S2D_ButtonVisualState.Idle;
+            // Disabled always takes priority over Normal when a state is reset.
+            CurrentState = IsDisabled ? S2D_ButtonVisualState.Disabled : S2D_ButtonVisualState.Normal;
         }
 
 
@@ -262,7 +269,7 @@ namespace FenteTor.UI
             //Sound needs to be triggered here, because we start Coroutine with action delay.
             if (soundOnly)
             {
-                if (_triggerSound != null) SfxPlayer.PlayRandomizedSFX(_triggerSound, transform, 1f);
+                if (_triggerSound != null) FenteTor.Audio.SFX.Player.PlayRandomizedSFX(_triggerSound, transform, 1f);
             }
             else
             {
@@ -276,7 +283,7 @@ namespace FenteTor.UI
                     else
                     {
                         //Play sound
-                        if (_triggerSound != null) SfxPlayer.PlayRandomizedSFX(_triggerSound, transform, 1f);
+                        if (_triggerSound != null) FenteTor.Audio.SFX.Player.PlayRandomizedSFX(_triggerSound, transform, 1f);
                         
                         //Button was triggered, run behaviour
                         foreach (var behaviour in _buttonVisualBehaviours)

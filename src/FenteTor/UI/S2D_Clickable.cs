@@ -1,6 +1,5 @@
 using FenteTor.GameInput;
 using UnityEngine;
-using VolumeSettingsToggle;
 
 
 namespace FenteTor.UI

@@ -1,4 +1,4 @@
-using FenteTor.Audio.SFX;
+using static FenteTor.Audio.SFX;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

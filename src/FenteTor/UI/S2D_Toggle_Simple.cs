@@ -3,6 +3,13 @@ using UnityEngine.UI;
 
 namespace FenteTor.UI
 {
+    public enum ToggleState
+    {
+        Undefined,
+        Disabled,
+        Enabled
+    }
+
     public class S2D_Toggle_Simple : S2D_Button
     {
         [Header("Toggle Setup")]

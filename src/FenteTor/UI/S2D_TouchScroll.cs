@@ -113,7 +113,7 @@ namespace FenteTor.UI
         #region Updates
         private void Update()
         {
-            if (SelfSpawnSingletonGO<MenuNavigation>.I.CurrentMode == MenuNavigation.MenuMode.Controller)
+            if (SelfSpawnSingletonGO<MenuNavigation>.I.CurrentMode == NavigationMode.FocusBased)
             {
                 return;
             }

@@ -122,7 +122,7 @@ namespace FenteTor.UI
             
 
 
-            if (SelfSpawnSingletonGO<MenuNavigation>.I.CurrentMode == NavigationMode.ButtonBased)
+            if (SelfSpawnSingletonGO<MenuNavigation>.I.CurrentMode == NavigationMode.FocusBased)
             {
                 // Any player's Activate button counts, so one press from any controller submits.
                 foreach (var player in PlayersManager.I.GetAllPlayers())

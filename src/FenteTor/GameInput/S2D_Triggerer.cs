@@ -7,7 +7,7 @@ namespace FenteTor.GameInput
     /// <summary>
     /// Shared base for input triggerers: holds the player filter and the solo flag.
     /// </summary>
-    public abstract class CALRABEX_Triggerer : CALRABEX_Component 
+    public abstract class S2D_Triggerer : S2D_Component 
     {
 		[SerializeField, ReadOnly]
 		bool _isSolo = false;
@@ -32,7 +32,7 @@ namespace FenteTor.GameInput
 				if(_isSolo != value)
 				{
 					_isSolo = value;
-					CALRABEX_GlobalInputListener.I.CheckSoloSituation();	
+					S2D_GlobalInputListener.I.CheckSoloSituation();	
 				}
 			}
 		}

@@ -2,10 +2,15 @@ using UnityEngine;
 
 namespace FenteTor.GameInput
 {
+	public interface IMovementListener
+	{
+		void OnMovement(Vector2 movement, S2D_MovementTriggerer triggerer);
+	}
+
 	/// <summary>
 	/// Forwards stick or D-pad vectors to every IMovementListener on the same GameObject.
 	/// </summary>
-	public class CALRABEX_MovementTriggerer : CALRABEX_Triggerer 
+	public class S2D_MovementTriggerer : S2D_Triggerer 
 	{
 		[Tooltip("Set this to true if you want the listeners to recive OnMovement calls every frame, even when movement == Vector2.zero. When false (default) Vector2.zero will no by relayed")]
 		public bool RelayVectorZero = false;
@@ -44,7 +49,7 @@ namespace FenteTor.GameInput
 
 			if(_listeners != null && _listeners.Length > 0)
 			{
-				CALRABEX_GlobalInputListener.I.SubscribeTriggerer(this);
+				S2D_GlobalInputListener.I.SubscribeTriggerer(this);
 			}
 			else if(Debug.isDebugBuild)
 			{

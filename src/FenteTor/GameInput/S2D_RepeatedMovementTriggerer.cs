@@ -3,10 +3,15 @@ using UnityEngine;
 
 namespace FenteTor.GameInput
 {
+    public interface IRepeatedMovementListener
+    {
+		void OnRepeatedMovement(Vector2 repeatedMovement, S2D_RepeatedMovementTriggerer triggerer);
+    }
+
     /// <summary>
     /// Turns held movement into OnRepeatedMovement calls, spaced at least one interval apart.
     /// </summary>
-    public class CALRABEX_RepeatedMovementTriggerer : CALRABEX_Triggerer 
+    public class S2D_RepeatedMovementTriggerer : S2D_Triggerer 
     {
 		[Tooltip("Set this to true if this triggerer should listen to input from right stick (not supported on keyboards)")]
 
@@ -14,11 +19,11 @@ namespace FenteTor.GameInput
 		[HideWhenFalse("UseCustomRepeatInterval")]
 
 		public float CustomRepeatInterval = 0.2f;
-		[Tooltip("Unless set to true OnRepeatedMovement calls will be invoked on IRepeatedMovementListeners every standard interval (set in CALRABEX_Settings)")]
+		[Tooltip("Unless set to true OnRepeatedMovement calls will be invoked on IRepeatedMovementListeners every standard interval (set in S2D_Settings)")]
 
 		public bool UseCustomRepeatInterval = false;
 
-		float _interval = CALRABEX_Settings.ControllerRepeatMovementInterval;
+		float _interval = S2D_Settings.ControllerRepeatMovementInterval;
 
 		[SerializeField] bool _logEnabled = false;
 
@@ -62,7 +67,7 @@ namespace FenteTor.GameInput
 
 			if(_listeners != null && _listeners.Length > 0)
 			{
-				CALRABEX_GlobalInputListener.I.SubscribeTriggerer(this);
+				S2D_GlobalInputListener.I.SubscribeTriggerer(this);
 			}
 			else if(Debug.isDebugBuild)
 			{
@@ -108,7 +113,7 @@ namespace FenteTor.GameInput
 			}
 			else
 			{
-				_interval = CALRABEX_Settings.ControllerRepeatMovementInterval;
+				_interval = S2D_Settings.ControllerRepeatMovementInterval;
 			}
 
 

@@ -8,14 +8,14 @@ namespace FenteTor.GameInput
 	/// Routes controller input each frame to the subscribed triggerers, honouring each triggerer's
 	/// disabled, solo and player settings.
 	/// </summary>
-	public class CALRABEX_GlobalInputListener : MonoBehaviour
+	public class S2D_GlobalInputListener : MonoBehaviour
 	{
-		static CALRABEX_GlobalInputListener _instance = null;
+		static S2D_GlobalInputListener _instance = null;
 		/// <summary>
 		/// The first access creates the listener if none exists, so triggerers can subscribe
 		/// without placing one in the scene.
 		/// </summary>
-		public static CALRABEX_GlobalInputListener I
+		public static S2D_GlobalInputListener I
 		{
 			get
 			{
@@ -33,8 +33,8 @@ namespace FenteTor.GameInput
 
 		static void SpawnInputListener()
 		{
-			GameObject go = new GameObject("CALRABEX_InputListener");
-			go.AddComponent<CALRABEX_GlobalInputListener>();		
+			GameObject go = new GameObject("S2D_InputListener");
+			go.AddComponent<S2D_GlobalInputListener>();		
 
 			if(Debug.isDebugBuild)
 			{
@@ -66,13 +66,13 @@ namespace FenteTor.GameInput
 		bool _soloModeOn = false;
 
 		[SerializeField, ReadOnly]
-		List<CALRABEX_GameButtonTriggerer> _btnTriggerers = new List<CALRABEX_GameButtonTriggerer>();
+		List<S2D_GameButtonTriggerer> _btnTriggerers = new List<S2D_GameButtonTriggerer>();
 
 		[SerializeField, ReadOnly]
-		List<CALRABEX_MovementTriggerer> _moveTriggerers = new List<CALRABEX_MovementTriggerer>();
+		List<S2D_MovementTriggerer> _moveTriggerers = new List<S2D_MovementTriggerer>();
 
 		[SerializeField, ReadOnly]
-		List<CALRABEX_RepeatedMovementTriggerer> _repMoveTriggerers = new List<CALRABEX_RepeatedMovementTriggerer>();
+		List<S2D_RepeatedMovementTriggerer> _repMoveTriggerers = new List<S2D_RepeatedMovementTriggerer>();
 
 
 
@@ -88,7 +88,7 @@ namespace FenteTor.GameInput
 		/// Subscribing twice is a no-op, so Init may run more than once on the same triggerer
 		/// without duplicate events.
 		/// </summary>
-		public void SubscribeTriggerer(CALRABEX_GameButtonTriggerer triggerer)
+		public void SubscribeTriggerer(S2D_GameButtonTriggerer triggerer)
 		{
 			if(!_btnTriggerers.Contains(triggerer))
 			{
@@ -96,7 +96,7 @@ namespace FenteTor.GameInput
 			}
 		}
 
-		public void SubscribeTriggerer(CALRABEX_MovementTriggerer triggerer)
+		public void SubscribeTriggerer(S2D_MovementTriggerer triggerer)
 		{
 			if(!_moveTriggerers.Contains(triggerer))
 			{
@@ -104,7 +104,7 @@ namespace FenteTor.GameInput
 			}
 		}
 
-		public void SubscribeTriggerer(CALRABEX_RepeatedMovementTriggerer triggerer)
+		public void SubscribeTriggerer(S2D_RepeatedMovementTriggerer triggerer)
 		{
 			if(!_repMoveTriggerers.Contains(triggerer))
 			{

@@ -3,9 +3,9 @@ using UnityEngine;
 namespace FenteTor.Audio
 {
     [System.Serializable]
-    public class CALRABEX_AudioClip 
+    public class S2D_AudioClip 
     {
-        public CALRABEX_AudioClip()
+        public S2D_AudioClip()
         {
             _clipVolume = 1f;
         }
@@ -15,7 +15,7 @@ namespace FenteTor.Audio
         /// <summary>
         /// Unlike the Inspector path, clipVolume is stored as given, without clamping.
         /// </summary>
-        public CALRABEX_AudioClip(AudioClip clip, float clipVolume = 1f)
+        public S2D_AudioClip(AudioClip clip, float clipVolume = 1f)
         {
             _clip = clip;
             _clipVolume = clipVolume;
@@ -61,7 +61,7 @@ namespace FenteTor.Audio
                     _clipVolume < 0.03f && 
                     _clip != null)
                 {
-                    Debug.LogWarning("This CALRABEX_AudioClip has volume set too low", _clip);
+                    Debug.LogWarning("This S2D_AudioClip has volume set too low", _clip);
                 }
 
                 return _clipVolume; 

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Type8AnswerPlates : MonoBehaviour
+{
+    public void AnswerInput()
+    {
+    }
+}
