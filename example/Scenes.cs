@@ -1,31 +1,57 @@
 using System;
+using System.Linq;
 using StandIn;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
 // The game's scenes as the build lists them: the engine's part, since there are no scene files here.
-// Each scene holds its scene script and the managers its scripts look for; the intro also holds the
-// persistent managers that live through every later scene.
-public static class GameScenes
+// Each scene holds its scene script and the objects its scripts look for; setup sets the values a scene
+// file would hold. The intro also holds the persistent managers that live through every later scene.
+// The other Scenes.*.cs files register the rest, by area.
+public static partial class GameScenes
 {
     public const string Intro = "00_Intro";
     public const string Splash = "00_Splash";
+    public const string Credits = "01d_Credits";
+
+    static readonly string[] BuildOrder =
+    {
+        Intro, Splash, "01a_HowToPlay", "01a_Start", "01b_Settings", "01c_DifficultySelect_F2P", "01c_DifficultySelect_Premium",
+        Credits, "01e_Stats", "01g_CustomDifficultyWizzard", "01h_LoadingScene", "01i_AboutFull",
+        "02a_MainBeginner", "02b_MainNormal", "02c_MainExpert", "02d_ExpertManual",
+        "03a_Win", "03a_WinSecondary", "03b_Lose", "03c_RateForReward", "03d_RateNoReward"
+    };
 
     public static void Register()
     {
-        Host.RegisterScene(Intro, 0, new[] { typeof(SplashIntro), typeof(InitialConfig), typeof(SoundManager), typeof(MenuBackgroundTicks),
-            typeof(SoftwareCursor), typeof(GlobalStatsDisplayer), typeof(IAP_Manager), typeof(SocialManager), typeof(FacebookManager) },
-            () =>
-            {
-                SplashIntro intro = Object.FindObjectOfType<SplashIntro>();
-                Host.Set(intro, "_movieFileName", "intro.mp4");
-                Host.Set(intro, "_nextSceneName", Splash);
-                SoundManager sound = Object.FindObjectOfType<SoundManager>();
-                sound.sfxChannels = new[] { sound.gameObject.AddComponent<AudioSource>(), sound.gameObject.AddComponent<AudioSource>(), sound.gameObject.AddComponent<AudioSource>() };
-            });
-        Host.RegisterScene(Splash, 1, new[] { typeof(SplashScreen) },
-            () => Object.FindObjectOfType<SplashScreen>().splashScreenDuration = 3f);
-        Host.RegisterScene("01a_HowToPlay", 2, typeof(HowToPlayScene), typeof(FenteTor.UI.S2D_Raycaster));
-        Host.RegisterScene("01a_Start", 3, typeof(MainMenuScene), typeof(FenteTor.UI.S2D_Raycaster));
+        Scene(Intro, new[] { typeof(SplashIntro), typeof(InitialConfig), typeof(SoundManager), typeof(MenuBackgroundTicks), typeof(SoftwareCursor),
+            typeof(GlobalStatsDisplayer), typeof(IAP_Manager), typeof(SocialManager), typeof(FacebookManager), typeof(DevicesManager) }, () =>
+        {
+            SplashIntro intro = Object.FindObjectOfType<SplashIntro>();
+            Host.Set(intro, "_movieFileName", "intro.mp4");
+            Host.Set(intro, "_nextSceneName", Splash);
+            SoundManager sound = Object.FindObjectOfType<SoundManager>();
+            sound.sfxChannels = new[] { sound.gameObject.AddComponent<AudioSource>(), sound.gameObject.AddComponent<AudioSource>(), sound.gameObject.AddComponent<AudioSource>() };
+        });
+        Scene(Splash, new[] { typeof(SplashScreen) }, () => Object.FindObjectOfType<SplashScreen>().splashScreenDuration = 3f);
+        RegisterMenus();
+        RegisterPurchase();
+        RegisterChoosing();
+        RegisterGame();
+        RegisterAfterGame();
+        RegisterManual();
+    }
+
+    static partial void RegisterMenus();
+    static partial void RegisterPurchase();
+    static partial void RegisterChoosing();
+    static partial void RegisterGame();
+    static partial void RegisterAfterGame();
+    static partial void RegisterManual();
+
+    // Registers a scene under its place in the build order.
+    static void Scene(string name, Type[] roots, Action setup = null)
+    {
+        Host.RegisterScene(name, Array.IndexOf(BuildOrder, name), roots, setup);
     }
 }

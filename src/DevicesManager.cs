@@ -5,8 +5,8 @@ using UnityEngine;
 using S = S2D_Settings;
 
 /// <summary>
-/// This manager reacts when an InControl device is detached and reports on how the players'
-/// controllers are assigned.
+/// This manager reacts when an InControl device is attached or detached and reports on how the
+/// players' controllers are assigned.
 /// </summary>
 public class DevicesManager : SelfSpawnSingletonGO<DevicesManager> {
 	
@@ -21,6 +21,7 @@ public class DevicesManager : SelfSpawnSingletonGO<DevicesManager> {
 		// change made to the players.
 		_players = PlayersManager.I.GetAllPlayers();
 		InputManager.OnDeviceDetached += OnDeviceDetached;
+		InputManager.OnDeviceAttached += OnDeviceAttached;
 		if (Debug.isDebugBuild) {
 			Debug.Log("Device manager initalized");
 		}
@@ -102,6 +103,12 @@ public class DevicesManager : SelfSpawnSingletonGO<DevicesManager> {
 	}
 	#endregion
 	#region LISTENERS
+	private void OnDeviceAttached(InputDevice attachedGamePad) {
+		if (!GamePadAlreadyInUse(attachedGamePad)) {
+			AssignGamePadToFirstAvailablePlayer(attachedGamePad);
+		}
+	}
+
 	private void OnDeviceDetached(InputDevice detachedGamePad) {
 		if (Debug.isDebugBuild) {
 			Debug.LogFormat("GamePad: {0} detached. GUID: {1}", detachedGamePad.Name, detachedGamePad.GUID);

@@ -16,10 +16,13 @@ namespace InControl
         public static event Action<InputDevice> OnDeviceAttached;
         public static event Action<InputDevice> OnDeviceDetached;
 
-        // A new run of the app has no devices and no listeners yet.
+        // The app ends with its pads unplugged; a new run has no devices and no listeners yet.
         internal static void Reset()
         {
-            _devices.Clear();
+            foreach (InputDevice device in _devices.ToArray())
+            {
+                DetachDevice(device);
+            }
             OnDeviceAttached = null;
             OnDeviceDetached = null;
         }

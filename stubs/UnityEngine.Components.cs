@@ -42,7 +42,7 @@ namespace UnityEngine
         }
     }
 
-    public class Collider2D : Behaviour
+    public abstract class Collider2D : Behaviour
     {
         public Vector2 offset;
     }
@@ -96,7 +96,7 @@ namespace UnityEngine
         }
     }
 
-    public class Renderer : Component
+    public abstract class Renderer : Component
     {
         public bool enabled = true;
         public string sortingLayerName = "Default";
@@ -110,7 +110,7 @@ namespace UnityEngine
         public Vector2 size = Vector2.one;
     }
 
-    public class Texture : Object
+    public abstract class Texture : Object
     {
         public int width { get; protected set; }
         public int height { get; protected set; }
