@@ -1,6 +1,6 @@
-using FenteTor.UI;
 using StandIn;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 // Menu scenes: how to play, main menu, settings, credits, stats, loading.
 public static partial class GameScenes
@@ -9,11 +9,9 @@ public static partial class GameScenes
     {
         Scene("01a_HowToPlay", new[] { typeof(HowToPlayScene) }, Touchable);
         Scene("01a_Start", new[] { typeof(MainMenuScene) }, Touchable);
-    }
-
-    // Touches reach the scene through the raycaster on its main camera.
-    static void Touchable()
-    {
-        Camera.main.gameObject.AddComponent<S2D_Raycaster>();
+        Scene("01b_Settings", new[] { typeof(SettingsScene) }, Touchable);
+        Scene(Credits, new[] { typeof(CreditsScene) }, Touchable);
+        Scene("01e_Stats", new[] { typeof(StatsScene) }, Touchable);
+        Scene("01h_LoadingScene", new[] { typeof(LoadingScene) });
     }
 }

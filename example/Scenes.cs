@@ -49,9 +49,31 @@ public static partial class GameScenes
     static partial void RegisterAfterGame();
     static partial void RegisterManual();
 
+    static int _placed;
+
     // Registers a scene under its place in the build order.
     static void Scene(string name, Type[] roots, Action setup = null)
     {
-        Host.RegisterScene(name, Array.IndexOf(BuildOrder, name), roots, setup);
+        Host.RegisterScene(name, Array.IndexOf(BuildOrder, name), roots, () =>
+        {
+            _placed = 0;
+            if (setup != null) setup();
+        });
+    }
+
+    // Touches reach a scene through the raycaster on its main camera.
+    static void Touchable()
+    {
+        Camera.main.gameObject.AddComponent<FenteTor.UI.S2D_Raycaster>();
+    }
+
+    // Lays a touchable object (a button the scene file would have placed) out on its own spot of the
+    // screen, with a box collider, so a touch at its screen point reaches it.
+    public static T Place<T>(T target) where T : Component
+    {
+        if (target.GetComponent<BoxCollider2D>() == null) target.gameObject.AddComponent<BoxCollider2D>();
+        target.transform.position = new Vector3(-8f + 1.5f * (_placed % 11), 4f - 1.5f * (_placed / 11), 0f);
+        _placed++;
+        return target;
     }
 }
