@@ -60,7 +60,7 @@ public class GlobalStatsDisplayer : MonoBehaviour
         if (Debug.isDebugBuild) Debug.Log("GLOBAL STATS DISPLAYER: Downloading data from server... ");
         _lastStatsDownloadTime = Time.time;
 
-        using (UnityWebRequest request = UnityWebRequest.Get("test"))
+        using (UnityWebRequest request = UnityWebRequest.Get(AppModel.GlobalStatsGETUri))
         {
             yield return request.SendWebRequest();
 
@@ -107,18 +107,18 @@ public class GlobalStatsDisplayer : MonoBehaviour
             StopCoroutine(_currentShowCoroutine);
         }
 
-        if (_currentStatsData == null)
-        {
-            if (Debug.isDebugBuild) Debug.Log("CurrentStatsData is null");
-            return;
-        }
-
-        // The update loop starts only once stats data exists; after that it also drives the
-        // 10-minute re-downloads.
+        // The update loop drives the downloads: the first at its first tick, then every 10
+        // minutes.
         if (_currentUpdateCoroutine == null)
         {
             _currentUpdateCoroutine = CoR_UpdateStatsData();
             StartCoroutine(_currentUpdateCoroutine);
+        }
+
+        if (_currentStatsData == null)
+        {
+            if (Debug.isDebugBuild) Debug.Log("CurrentStatsData is null");
+            return;
         }
 
         if (!_currentStatsData.DataVerified)

@@ -2,13 +2,16 @@ using UnityEngine;
 
 
 /// <summary>
-/// Timing settings for one stats-feed entry; the stats data passed to the constructor is not kept.
+/// Timing settings and the stats data for one stats-feed entry.
 /// </summary>
 public class GlobalStatsFeedShowConfig
 {
+	private GlobalStatsData _statsData;
+
 	public GlobalStatsFeedShowConfig(int infoType, GlobalStatsData statsData, float fadeInTime, float showTextTime, float fadeOutTime)
 	{
 		InfoType = infoType;
+		_statsData = statsData;
 		FadeInTime = fadeInTime;
 		ShowTextTime = showTextTime;
 		FadeOutTime = fadeOutTime;
@@ -21,11 +24,23 @@ public class GlobalStatsFeedShowConfig
 
 
 	/// <summary>
-	/// Returns a fixed placeholder string whatever the info type.
+	/// Type 0 is the share of bombs defused, which hardly moves; types 1 to 4 are the counters.
 	/// </summary>
 	public string TextToShow()
 	{
-		return "unimplemented!";
+		switch (InfoType)
+		{
+			case 0:
+				return Mathf.FloorToInt(100f * _statsData.Defused / Mathf.Max(1, _statsData.Defused + _statsData.Exploded)) + "% of bombs defused worldwide";
+			case 1:
+				return _statsData.Casulties + " civilian casualties worldwide";
+			case 2:
+				return _statsData.Saved + " civilians saved worldwide";
+			case 3:
+				return _statsData.Exploded + " bombs exploded worldwide";
+			default:
+				return _statsData.Defused + " bombs defused worldwide";
+		}
 	}
 
 }
