@@ -1,7 +1,10 @@
+using System.Linq;
+using FenteTor.GameInput;
 using FenteTor.UI;
 using InControl;
 using StandIn;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -13,30 +16,40 @@ public class InputTests
         Host.Reset();
     }
 
-    static S2D_Button PlaceButton(string name, Vector3 position)
+    static S2D_Button PlaceButton(string name, Vector3 position, System.Type type = null)
     {
-        GameObject go = new GameObject(name, typeof(BoxCollider2D), typeof(S2D_Button));
+        GameObject go = new GameObject(name, typeof(BoxCollider2D), type ?? typeof(S2D_Button));
         go.transform.position = position;
         return go.GetComponent<S2D_Button>();
+    }
+
+    // A scene of touchable objects, built by the setup as a scene file would hold them.
+    static void StartTouchScene(System.Action setup, params System.Type[] roots)
+    {
+        Host.RegisterScene("touch", 0, roots, () =>
+        {
+            Camera.main.gameObject.AddComponent<S2D_Raycaster>();
+            setup();
+        });
+        Host.Start("touch");
+        Host.Step();
     }
 
     [Fact]
     public void TouchOnAButtonTriggersItsActionOnceAndADisabledOneDoesNothing()
     {
         S2D_Button button = null, disabled = null;
-        Host.RegisterScene("touch", 0, new System.Type[0], () =>
+        StartTouchScene(() =>
         {
-            Camera.main.gameObject.AddComponent<S2D_Raycaster>();
             button = PlaceButton("Button", new Vector3(2f, 1f, 0f));
             disabled = PlaceButton("Disabled", new Vector3(-2f, 1f, 0f));
         });
-        Host.Start("touch");
-        Host.Step();
         int triggered = 0, triggeredDisabled = 0;
         button.E_ActionTriggered += c => triggered++;
         disabled.E_ActionTriggered += c => triggeredDisabled++;
         disabled.Disable("test");
 
+        Host.Tap(button.gameObject);
         Host.Tap(button.gameObject);
         Host.Tap(disabled.gameObject);
         Host.Run(1f);
@@ -62,5 +75,219 @@ public class InputTests
         Host.Step();
 
         Assert.Equal("01a_Start", Host.ActiveScene);
+    }
+
+    // The platform is touch-only: MenuNavigation keeps touch mode, so a pad's direction and submit
+    // reach FocusNavigationManager and VirtualPointer but move no focus and press nothing.
+    [Fact]
+    public void OnTheTouchPlatformAPadDirectionMovesNoFocusAndSubmitsNothing()
+    {
+        S2D_Button left = null, right = null;
+        StartTouchScene(() =>
+        {
+            left = PlaceButton("Left", new Vector3(-2f, 0f, 0f));
+            right = PlaceButton("Right", new Vector3(2f, 0f, 0f));
+            left.gameObject.AddComponent<FocusableElement>();
+            right.gameObject.AddComponent<FocusableElement>();
+        }, typeof(DevicesManager));
+        int triggered = 0;
+        left.E_ActionTriggered += c => triggered++;
+        right.E_ActionTriggered += c => triggered++;
+        InputDevice pad = new InputDevice("Pad");
+        InputManager.AttachDevice(pad);
+
+        pad.Direction.SetValue(1f, 0f);
+        Host.Run(0.5f);
+        pad.Direction.SetValue(0f, 0f);
+        pad.Action1.SetValue(1f);
+        Host.Step();
+        pad.Action1.SetValue(0f);
+        Host.Run(0.5f);
+
+        Assert.Equal(NavigationMode.TouchBased, MenuNavigation.I.CurrentMode);
+        Assert.Equal(new Vector3(0f, -2000f, 0f), VirtualPointer.I.WorldPosition);
+        Assert.Null(Host.Get<FocusableElement>(FocusNavigationManager.I, "_currentFocus"));
+        Assert.Equal(0, triggered);
+    }
+
+    [Fact]
+    public void PadAndKeyboardReachTheListenersAndADetachedPadIsDropped()
+    {
+        StartTouchScene(() =>
+        {
+            GameObject listener = new GameObject("Listener", typeof(ListenerTest));
+            foreach (GameButton b in new[] { GameButton.Activate, GameButton.CancelAndZoomOut })
+            {
+                S2D_GameButtonTriggerer t = listener.AddComponent<S2D_GameButtonTriggerer>();
+                t.GameButton = b;
+                t.RelayButtonState = ButtonState.Any;
+            }
+            listener.AddComponent<S2D_MovementTriggerer>();
+            listener.AddComponent<S2D_RepeatedMovementTriggerer>();
+        }, typeof(DevicesManager));
+        InputDevice pad = new InputDevice("Pad");
+        InputManager.AttachDevice(pad);
+        Host.Run(1f);
+        System.Func<string, int> logged = text => Host.Log.Count(e => e.message.StartsWith(text));
+
+        pad.Action1.SetValue(1f);
+        Host.Step(2);
+        pad.Action1.SetValue(0f);
+        Host.Step();
+        pad.Direction.SetValue(0f, 1f);
+        Host.Run(0.6f);
+        pad.Direction.SetValue(0f, 0f);
+        Host.Step();
+
+        Assert.Equal(1, logged("ButtonDown: Activate"));
+        Assert.True(logged("ButtonHeld: Activate") >= 1);
+        Assert.Equal(1, logged("ButtonUp: Activate"));
+        Assert.True(logged("Movement: (0.00, 1.00)") >= 30);
+        Assert.Equal(3, logged("RepeatedMovement: (0.00, 1.00)"));
+
+        InputManager.DetachDevice(pad);
+        Assert.False(DevicesManager.I.AnyPlayerHasGamePad());
+        pad.Action2.SetValue(1f);
+        Host.Step();
+        Assert.Equal(0, logged("ButtonDown: CancelAndZoomOut"));
+
+        PlayersManager.I.GetPlayer(PlayerNo.One).AssignKeyboardController();
+        Host.Press(KeyCode.Backspace);
+        Host.Press(KeyCode.Escape);
+        Host.Press(KeyCode.Return);
+        Assert.Equal(2, logged("ButtonDown: CancelAndZoomOut"));
+        Assert.Equal(2, logged("ButtonDown: Activate"));
+        PlayersManager.I.GetPlayer(PlayerNo.One).UnassignController();
+    }
+
+    [Fact]
+    public void TouchShowsTheButtonStatesThroughItsVisualBehaviours()
+    {
+        S2D_Button button = null;
+        StartTouchScene(() =>
+        {
+            button = PlaceButton("Button", new Vector3(2f, 1f, 0f));
+            button.gameObject.AddComponent<Image>();
+            Host.Set(button.gameObject.AddComponent<S2D_BVB_ColorSwap_Image>(), "_pressedDownColor", Color.red);
+            button.gameObject.AddComponent<S2D_BVB_ScaleChange_Simple>();
+        });
+        Image body = button.GetComponent<Image>();
+        Vector2 point = Host.ScreenPoint(button.gameObject);
+
+        Host.TouchBegin(point);
+        Host.Step();
+        Assert.Equal(S2D_ButtonVisualState.Pressed, button.CurrentState);
+        Assert.Equal(Color.red, body.color);
+        Assert.Equal(0.95f, button.transform.localScale.x, 3);
+
+        Host.TouchEnd();
+        Host.Step();
+        Assert.Equal(Color.red, body.color);
+        Host.Run(0.3f);
+        Assert.Equal(S2D_ButtonVisualState.Normal, button.CurrentState);
+        Assert.Equal(1f, button.transform.localScale.x, 3);
+        Assert.NotEqual(Color.red, body.color);
+
+        button.Disable("test");
+        Assert.Equal(new Color(0.7f, 0.7f, 0.7f, 1f), body.color);
+    }
+
+    [Fact]
+    public void ATapSwitchesTheToggleAndItsSprite()
+    {
+        S2D_Toggle_Simple toggle = null;
+        Sprite on = Resources.Load<Sprite>("on"), off = Resources.Load<Sprite>("off");
+        StartTouchScene(() =>
+        {
+            toggle = (S2D_Toggle_Simple)PlaceButton("Toggle", Vector3.zero, typeof(S2D_Toggle_Simple));
+            Host.Set(toggle, "_affectedImage", toggle.gameObject.AddComponent<Image>());
+            Host.Set(toggle, "_enabledSprite", on);
+            Host.Set(toggle, "_disabledSprite", off);
+        });
+        int changes = 0;
+        toggle.E_ToggleStateChanged += () => changes++;
+
+        Host.Tap(toggle.gameObject);
+        Host.Run(0.3f);
+        Assert.Equal(ToggleState.Enabled, toggle.CurrentToggleState);
+        Assert.Same(on, toggle.GetComponent<Image>().sprite);
+
+        Host.Tap(toggle.gameObject);
+        Host.Run(0.3f);
+        Assert.Equal(ToggleState.Disabled, toggle.CurrentToggleState);
+        Assert.Same(off, toggle.GetComponent<Image>().sprite);
+        Assert.Equal(2, changes);
+    }
+
+    [Fact]
+    public void ADragScrollsTheContentAndItSpringsBackInsideItsBounds()
+    {
+        S2D_ContentScroll scroll = null;
+        RectTransform content = null;
+        StartTouchScene(() =>
+        {
+            GameObject frame = new GameObject("Scroll", typeof(BoxCollider2D), typeof(S2D_ContentScroll), typeof(S2D_TouchScroll));
+            frame.transform.localScale = new Vector3(0.01f, 0.01f, 1f);
+            ((RectTransform)frame.transform).sizeDelta = new Vector2(800f, 600f);
+            content = (RectTransform)new GameObject("Content").transform;
+            content.SetParent(frame.transform, false);
+            content.sizeDelta = new Vector2(800f, 1000f);
+            scroll = frame.GetComponent<S2D_ContentScroll>();
+            Host.Set(scroll, "_listenForContentChanges", true);
+            S2D_TouchScroll touch = frame.GetComponent<S2D_TouchScroll>();
+            Host.Set(touch, "_mainScroller", scroll);
+            Host.Set(touch, "_baseRect", frame.transform);
+        });
+        Host.Run(0.5f);
+        Assert.Equal(500f, scroll.MaxY);
+        Vector2 start = Host.ScreenPoint(scroll.gameObject);
+
+        Host.TouchBegin(start);
+        Host.Step(2);
+        Host.TouchMove(start + new Vector2(0f, -108f));
+        Host.Step(2);
+        Assert.Equal(-100f, content.anchoredPosition.y, 1);
+        Host.TouchEnd();
+        Host.Run(5f);
+        Assert.InRange(content.anchoredPosition.y, -0.5f, 0.5f);
+
+        Host.TouchBegin(start);
+        Host.Step(2);
+        Host.TouchMove(start + new Vector2(0f, 216f));
+        Host.Step(2);
+        Assert.InRange(content.anchoredPosition.y, 199f, 201f);
+        Host.TouchEnd();
+        Host.Run(5f);
+        Assert.InRange(content.anchoredPosition.y, 200f, 501f);
+    }
+
+    [Fact]
+    public void HidingAButtonFadesAndShrinksItOverTheClockAndShowingBringsItBack()
+    {
+        S2D_Button button = null;
+        StartTouchScene(() =>
+        {
+            button = PlaceButton("Button", Vector3.zero);
+            button.gameObject.AddComponent<S2D_SHB_FadeInOut>();
+            button.gameObject.AddComponent<S2D_SHB_ScalePunchTween>();
+        });
+        CanvasGroup group = button.GetComponent<CanvasGroup>();
+
+        button.Hide();
+        Assert.True(button.IsDisabled);
+        Host.Run(0.15f);
+        Assert.InRange(group.alpha, 0.2f, 0.8f);
+        Assert.InRange(button.transform.localScale.x, 0.2f, 0.8f);
+        Host.Run(0.3f);
+        Assert.Equal(0f, group.alpha, 3);
+        Assert.Equal(0f, button.transform.localScale.x, 3);
+        Assert.False(button.gameObject.activeSelf);
+
+        button.Show();
+        Assert.True(button.gameObject.activeSelf);
+        Assert.False(button.IsDisabled);
+        Host.Run(0.6f);
+        Assert.Equal(1f, group.alpha);
+        Assert.Equal(1f, button.transform.localScale.x, 3);
     }
 }
