@@ -14,6 +14,7 @@ public class InputTests
     public InputTests()
     {
         Host.Reset();
+        foreach (Player p in PlayersManager.I.GetAllPlayers()) p.UnassignController();
     }
 
     static S2D_Button PlaceButton(string name, Vector3 position, System.Type type = null)
@@ -157,19 +158,22 @@ public class InputTests
         Host.Press(KeyCode.Return);
         Assert.Equal(2, logged("ButtonDown: CancelAndZoomOut"));
         Assert.Equal(2, logged("ButtonDown: Activate"));
-        PlayersManager.I.GetPlayer(PlayerNo.One).UnassignController();
     }
 
     [Fact]
     public void TouchShowsTheButtonStatesThroughItsVisualBehaviours()
     {
         S2D_Button button = null;
+        Sprite normal = Resources.Load<Sprite>("normal"), pressed = Resources.Load<Sprite>("pressed");
         StartTouchScene(() =>
         {
             button = PlaceButton("Button", new Vector3(2f, 1f, 0f));
             button.gameObject.AddComponent<Image>();
             Host.Set(button.gameObject.AddComponent<S2D_BVB_ColorSwap_Image>(), "_pressedDownColor", Color.red);
             button.gameObject.AddComponent<S2D_BVB_ScaleChange_Simple>();
+            S2D_BVB_SpriteSwap_Image swap = button.gameObject.AddComponent<S2D_BVB_SpriteSwap_Image>();
+            Host.Set(swap, "_normalSprite", normal);
+            Host.Set(swap, "_pressedDownSprite", pressed);
         });
         Image body = button.GetComponent<Image>();
         Vector2 point = Host.ScreenPoint(button.gameObject);
@@ -178,12 +182,15 @@ public class InputTests
         Host.Step();
         Assert.Equal(S2D_ButtonVisualState.Pressed, button.CurrentState);
         Assert.Equal(Color.red, body.color);
+        Assert.Same(pressed, body.sprite);
         Assert.Equal(0.95f, button.transform.localScale.x, 3);
 
         Host.TouchEnd();
         Host.Step();
         Assert.Equal(Color.red, body.color);
+        Assert.Same(pressed, body.sprite);
         Host.Run(0.3f);
+        Assert.Same(normal, body.sprite);
         Assert.Equal(S2D_ButtonVisualState.Normal, button.CurrentState);
         Assert.Equal(1f, button.transform.localScale.x, 3);
         Assert.NotEqual(Color.red, body.color);
