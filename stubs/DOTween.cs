@@ -190,7 +190,7 @@ namespace DG.Tweening
         internal static Tweener Make<T>(UnityEngine.Object target, DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration, Func<T, T, float, T> lerp)
         {
             T start = default(T);
-            Tweener t = new Tweener(duration, () => start = getter(), f => setter(lerp(start, endValue, f)));
+            Tweener t = new Tweener(duration, () => start = getter(), f => setter(f >= 1f ? endValue : lerp(start, endValue, f)));
             t.target = target;
             t.owner = target;
             Runner.tweens.Add(t);
