@@ -31,7 +31,7 @@ public class ManualEntry : MonoBehaviour
 
         if (_adjusters == null)
         {
-            _adjusters = GetComponentsInChildren<ManualVersionAdjust>();
+            _adjusters = GetComponentsInChildren<ManualVersionAdjust>(true);
         }
 
         if (_adjusters.Length > 0)
