@@ -32,6 +32,7 @@ public static partial class GameScenes
             Host.Set(intro, "_nextSceneName", Splash);
             SoundManager sound = Object.FindObjectOfType<SoundManager>();
             sound.sfxChannels = new[] { sound.gameObject.AddComponent<AudioSource>(), sound.gameObject.AddComponent<AudioSource>(), sound.gameObject.AddComponent<AudioSource>() };
+            Ticking(Object.FindObjectOfType<MenuBackgroundTicks>());
         });
         Scene(Splash, new[] { typeof(SplashScreen) }, () => Object.FindObjectOfType<SplashScreen>().splashScreenDuration = 3f);
         RegisterMenus();

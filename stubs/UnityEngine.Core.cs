@@ -836,6 +836,7 @@ namespace UnityEngine
         static readonly List<Object> _destroyQueue = new List<Object>();
         static readonly List<KeyValuePair<Object, float>> _delayedDestroy = new List<KeyValuePair<Object, float>>();
         static readonly List<MonoBehaviour> _pendingAwake = new List<MonoBehaviour>();
+        static readonly List<AudioSource> _pendingPlay = new List<AudioSource>();
         static float _fixedAccumulator;
 
         internal static int AssetMode;
@@ -856,6 +857,7 @@ namespace UnityEngine
             _destroyQueue.Clear();
             _delayedDestroy.Clear();
             _pendingAwake.Clear();
+            _pendingPlay.Clear();
             _fixedAccumulator = 0f;
             AssetMode = 0;
             BuildDepth = 0;
@@ -909,6 +911,8 @@ namespace UnityEngine
 
         internal static void ComponentAdded(Component c)
         {
+            // An audio source built into a scene or prefab with its clip plays on awake, as its Play On Awake asks.
+            if (c is AudioSource && BuildDepth > 0 && !c.gameObject.isAsset) _pendingPlay.Add((AudioSource)c);
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null || c.gameObject.isAsset) return;
             if (BuildDepth > 0) { _pendingAwake.Add(mb); return; }
@@ -939,6 +943,8 @@ namespace UnityEngine
         internal static void EndBuild()
         {
             if (--BuildDepth > 0) return;
+            foreach (AudioSource source in _pendingPlay.Where(a => a.playOnAwake && a.clip != null && a.enabled && a.gameObject.activeInHierarchy)) source.Play();
+            _pendingPlay.Clear();
             List<MonoBehaviour> pending = _pendingAwake.ToList();
             _pendingAwake.Clear();
             foreach (MonoBehaviour mb in pending)
