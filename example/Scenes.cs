@@ -41,6 +41,10 @@ public static partial class GameScenes
         RegisterGame();
         RegisterAfterGame();
         RegisterManual();
+        RegisterModule1();
+        RegisterModule7();
+        RegisterModule8();
+        RegisterModule9();
     }
 
     static partial void RegisterMenus();
@@ -49,6 +53,11 @@ public static partial class GameScenes
     static partial void RegisterGame();
     static partial void RegisterAfterGame();
     static partial void RegisterManual();
+    // The puzzle modules' prefabs, each replacing the plain module registered for its path.
+    static partial void RegisterModule1();
+    static partial void RegisterModule7();
+    static partial void RegisterModule8();
+    static partial void RegisterModule9();
 
     static int _placed;
 
