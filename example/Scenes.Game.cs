@@ -110,7 +110,8 @@ public static partial class GameScenes
         DistractionEffects effects = Root<DistractionEffects>();
         effects.gameObject.AddComponent<Animator>();
         main.transform.SetParent(effects.transform, true);
-        foreach (Type t in new[] { typeof(Fisheye), typeof(ColorCorrectionCurves), typeof(BlurOptimized) }) main.gameObject.AddComponent(t);
+        foreach (Type t in new[] { typeof(Fisheye), typeof(ColorCorrectionCurves), typeof(BlurOptimized), typeof(BloomOptimized), typeof(Grayscale), typeof(ScreenOverlay) })
+            main.gameObject.AddComponent(t);
         new GameObject("Vignete", typeof(Canvas)).transform.SetParent(effects.transform);
         S2D_Raycaster bombTouch = main.gameObject.AddComponent<S2D_Raycaster>();
         Host.Set(bombTouch, "_raycastInputMask", (LayerMask)(1 << 0 | 1 << 9));
@@ -150,7 +151,7 @@ public static partial class GameScenes
         {
             GameObject slot = new GameObject("ModuleSlot" + (i + 1));
             slot.transform.position = new Vector3(-5f + 5f * (i % 3), i < 3 ? 1f : -2.5f, 0f);
-            Host.Child(slot, "ArmIndicator", typeof(Animator));
+            Host.Child(slot, "ArmIndicator", typeof(Animator), typeof(ArmIndicatorShine));
             NavTo(slot, "NavButton");
             modules.moduleSlots[i] = slot.transform;
         }
@@ -206,6 +207,38 @@ public static partial class GameScenes
         ((RectTransform)skip.transform).sizeDelta = new Vector2(20f, 12f);
         Hud(story._okButton);
         Root<CivilianCasulties>()._civlianCountTerm = "StartingStory/CIVILIANS_IN_DANGER";
+        DebugTools(overlay, gui);
+    }
+
+    // Debug tools, each holder removed from a release build by its DevBuildElement: the info panel's slot
+    // lines and the hidden button on the quit dialog that opens it; a debug screen with auto win, the hidden
+    // button that clears the screen, the effect and light buttons, and the dropdowns that rebuild this bomb
+    // (DebugGenerateButton) or set the modules of the next one (CustomModuleGenerator). The UI's clicks,
+    // sliders and dropdowns call their methods, as the scene file wires them.
+    static void DebugTools(OverlayBehaviour overlay, GameObject gui)
+    {
+        DebugInfoPanel info = overlay.debugInfoPanel;
+        info.slotInfos = Enumerable.Range(1, 6).Select(i => Host.Child(info.gameObject, "Slot" + i, typeof(Text)).GetComponent<Text>()).ToArray();
+        GameObject hidden = new GameObject("QuitHiddenButton", typeof(BoxCollider2D), typeof(DevBuildElement), typeof(QuitHiddenButton));
+        hidden.transform.SetParent(overlay.quitOverlay.myBody.transform);
+        Hud(hidden.GetComponent<QuitHiddenButton>()).debugInfoPanel = info;
+        foreach (GameButton button in new[] { GameButton.MenuOptions, GameButton.FixFlashlight })
+        {
+            S2D_GameButtonTriggerer triggerer = hidden.AddComponent<S2D_GameButtonTriggerer>();
+            triggerer.GameButton = button;
+            triggerer.RelayButtonState = ButtonState.Any;
+        }
+
+        GameObject tools = Host.Child(gui, "DebugTools", typeof(DevBuildElement));
+        Hud(Host.Child(tools, "AutoWinButton", typeof(BoxCollider2D), typeof(StandardButton), typeof(AutoWinButton)).transform);
+        Hud(Host.Child(tools, "PrepareScreenHiddenButton", typeof(BoxCollider2D), typeof(PrepareScreenHiddenButton)).transform);
+        GameObject pickers = Host.Prefab("SlotPickers", typeof(DebugSlotPickersBehaviour));
+        Host.Child(tools, "DebugGenerateButton", typeof(DebugGenerateButton)).GetComponent<DebugGenerateButton>().dropdownsPrefab = pickers;
+        Host.Child(tools, "CustomModuleGenerator", typeof(CustomModuleGenerator)).GetComponent<CustomModuleGenerator>().dropdownsPrefab = pickers;
+        Host.Child(tools, "EffectsButton", typeof(Image), typeof(EffectsButtons));
+        GameObject flashLights = new GameObject("FlashLights");
+        for (int i = 0; i < 2; i++) Host.Child(flashLights, "FlashLight" + i, typeof(Light));
+        Host.Child(tools, "LightEffectsButton", typeof(Image), typeof(LightEffectsButton)).GetComponent<LightEffectsButton>().flashLights = flashLights.GetComponentsInChildren<Light>();
     }
 
     // The ticks player's clip plays from its start, looping.

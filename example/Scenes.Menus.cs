@@ -21,12 +21,13 @@ public static partial class GameScenes
             Host.Set(scene, "_slides", new List<HTPSlide> { Slide<HTPSlide01>(scene, "_heroLabel"), Slide<HTPSlide02>(scene, "_expertsLabel", "_manualLabel"),
                 manual, Slide<HTPSlide04Last>(scene) });
         });
-        Scene("01a_Start", new[] { typeof(MainMenuScene) }, () => Menu<MainMenuScene>("", "_playAsHeroButton", "_playAsExpertButton", "_howToPlayButton",
+        Scene("01a_Start", new[] { typeof(MainMenuScene), typeof(MainScreenNotification) }, () => Menu<MainMenuScene>("", "_playAsHeroButton", "_playAsExpertButton", "_howToPlayButton",
             "_aboutFullButton", "_statsButton", "_settingsButton", "_facebookButton", "_twitterButton", "_discordButton", "_discordFindPlayersButton"));
-        // The pickers start before the scene script, which shows the language they have read.
+        // The pickers start before the scene script, which shows the language they have read. The debug
+        // buttons show in debug builds only.
         Scene("01b_Settings", new[] { typeof(LanguagePicker), typeof(InputModePicker), typeof(SettingsScene) }, () =>
         {
-            Menu<SettingsScene>("01a_Start", "_backButton");
+            Menu<SettingsScene>("01a_Start", "_backButton", "_debugShortcutButton", "_debugResetPrefsButton", "_debugLocalizationDownloadButton");
             foreach (MonoBehaviour picker in new MonoBehaviour[] { Object.FindObjectOfType<LanguagePicker>(), Object.FindObjectOfType<InputModePicker>() })
             {
                 Place(Host.Get<S2D_Button>(picker, "_leftArrow"));
