@@ -21,8 +21,14 @@ public static partial class GameScenes
             Host.Set(scene, "_slides", new List<HTPSlide> { Slide<HTPSlide01>(scene, "_heroLabel"), Slide<HTPSlide02>(scene, "_expertsLabel", "_manualLabel"),
                 manual, Slide<HTPSlide04Last>(scene) });
         });
-        Scene("01a_Start", new[] { typeof(MainMenuScene), typeof(MainScreenNotification) }, () => Menu<MainMenuScene>("", "_playAsHeroButton", "_playAsExpertButton", "_howToPlayButton",
-            "_aboutFullButton", "_statsButton", "_settingsButton", "_facebookButton", "_twitterButton", "_discordButton", "_discordFindPlayersButton"));
+        Scene("01a_Start", new[] { typeof(MainMenuScene), typeof(MainScreenNotification) }, () =>
+        {
+            Menu<MainMenuScene>("", "_playAsHeroButton", "_playAsExpertButton", "_howToPlayButton", "_aboutFullButton", "_statsButton",
+                "_settingsButton", "_facebookButton", "_twitterButton", "_discordButton", "_discordFindPlayersButton");
+            // The notice's fader fades its label.
+            MainScreenNotification notice = Object.FindObjectOfType<MainScreenNotification>();
+            Host.Set(notice, "_textLabel", Host.Get<FaderUITMText>(notice, "_textFader").gameObject.AddComponent<TMPro.TextMeshProUGUI>());
+        });
         // The pickers start before the scene script, which shows the language they have read. The debug
         // buttons show in debug builds only.
         Scene("01b_Settings", new[] { typeof(LanguagePicker), typeof(InputModePicker), typeof(SettingsScene) }, () =>

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading.Tasks;
 using FenteTor.UI;
 using I2.Loc;
 using InControl;
@@ -267,41 +263,19 @@ public class ManualTests
         const string json = "{\"data\":[{\"LanguageCode\":\"PL\",\"ManualType\":2,\"FileDownloadPath\":\"https://manuals.example/pl-2.pdf\"},"
             + "{\"LanguageCode\":\"EN\",\"ManualType\":2,\"FileDownloadPath\":\"https://manuals.example/en-2.pdf\"},"
             + "{\"LanguageCode\":\"PL\",\"ManualType\":1,\"FileDownloadPath\":\"https://manuals.example/pl-1.pdf\"}]}";
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        HttpListener server = new HttpListener();
-        server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-        server.Start();
-        string asked = null;
-        Task.Run(async () =>
-        {
-            HttpListenerContext context = await server.GetContextAsync();
-            asked = context.Request.Url.AbsolutePath;
-            byte[] body = Encoding.UTF8.GetBytes(json);
-            context.Response.OutputStream.Write(body, 0, body.Length);
-            context.Response.Close();
-        });
-        System.Environment.SetEnvironmentVariable("GAME_WEB_BASE_URL", "http://127.0.0.1:" + port);
-        try
+        using (GameServer server = new GameServer(json))
         {
             AppModel.Instance.SetInputSourceCount(5);
             LocalizationManager.CurrentLanguage = "Polish";
             HTPSlide03Manual slide = OpenSlide();
 
-            Assert.Equal("/api/manuals", asked);
+            Assert.Equal("/api/manuals", server.RequestedPath);
             Assert.True(Host.Logged("Available Manuals data updated form server"));
             Assert.Equal(new[] { "ENGLISH", "POLSKI" }, Flags(slide).Select(FlagName));
             Assert.Equal("POLSKI", FlagName(Host.Get<ManualLanguageFlag>(slide, "_mainFlag")));
             Host.Tap(Host.Get<S2D_Button>(slide, "_downloadManualButton").gameObject);
             Host.Run(0.5f);
             Assert.Equal(new[] { "https://manuals.example/pl-2.pdf" }, Host.OpenedUrls);
-        }
-        finally
-        {
-            System.Environment.SetEnvironmentVariable("GAME_WEB_BASE_URL", null);
-            server.Close();
         }
     }
 

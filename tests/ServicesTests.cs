@@ -1,9 +1,6 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading;
 using StandIn;
 using TMPro;
 using UnityEngine;
@@ -21,21 +18,7 @@ public class ServicesTests
     [Fact]
     public void StatsFeedShowsTheServersNumbersAndAdvancesThemOnTheClock()
     {
-        HttpListener server = new HttpListener();
-        int port = 5300 + new System.Random().Next(600);
-        server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-        server.Start();
-        string requested = null;
-        new Thread(() =>
-        {
-            HttpListenerContext context = server.GetContext();
-            requested = context.Request.Url.AbsolutePath;
-            byte[] body = Encoding.UTF8.GetBytes("1000-0-2000-86400-300-0-700-0");
-            context.Response.OutputStream.Write(body, 0, body.Length);
-            context.Response.Close();
-        }).Start();
-        Environment.SetEnvironmentVariable("GAME_WEB_BASE_URL", "http://127.0.0.1:" + port);
-        try
+        using (GameServer server = new GameServer("1000-0-2000-86400-300-0-700-0"))
         {
             Host.RegisterScene("feed", 0, new[] { typeof(GlobalStatsDisplayer), typeof(GlobalStatsFeedSlot), typeof(GlobalStatsFeedSlot) }, () =>
             {
@@ -56,18 +39,13 @@ public class ServicesTests
                 seen.UnionWith(texts.Select(t => t.text));
                 saved = texts.Select(t => t.text).FirstOrDefault(t => t.Contains("civilians saved"));
             }
-            Assert.Equal("/api/stats", requested);
+            Assert.Equal("/api/stats", server.RequestedPath);
             Assert.Contains("70% of bombs defused worldwide", seen);
             Assert.Contains("1000 civilian casualties worldwide", seen);
             Host.Run(2.5f);
 
             string later = texts.Select(t => t.text).First(t => t.Contains("civilians saved"));
             Assert.True(Number(later) > Number(saved), saved + " then " + later);
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("GAME_WEB_BASE_URL", null);
-            server.Close();
         }
     }
 
