@@ -831,6 +831,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
         internal static readonly List<InvokeCall> Invokes = new List<InvokeCall>();
         internal static readonly Dictionary<string, Object> Assets = new Dictionary<string, Object>();
+        internal static readonly Dictionary<Type, int> ScriptOrder = new Dictionary<Type, int>();
         internal static readonly List<LogEntry> Log = new List<LogEntry>();
         internal static readonly List<string> OpenedUrls = new List<string>();
         static readonly List<Object> _destroyQueue = new List<Object>();
@@ -852,6 +853,7 @@ namespace UnityEngine
             Coroutines.Clear();
             Invokes.Clear();
             Assets.Clear();
+            ScriptOrder.Clear();
             Log.Clear();
             OpenedUrls.Clear();
             _destroyQueue.Clear();
@@ -1200,7 +1202,8 @@ namespace UnityEngine
                     if (mb != null && !mb.destroyed && mb.enabled && mb.awoken) list.Add(mb);
                 }
             }
-            return list;
+            // Scripts run by their execution order (0 unless set), then in the order they were made.
+            return ScriptOrder.Count == 0 ? list : list.OrderBy(mb => ScriptOrder.TryGetValue(mb.GetType(), out int order) ? order : 0).ToList();
         }
 
         static void CallAll(string message)
