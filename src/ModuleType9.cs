@@ -75,8 +75,8 @@ public class ModuleType9 : MonoBehaviour {
 		// Split into first section 
 		string[] firstDimension = toUnwrap.Split('|');
 		famousName.text = firstDimension[0];
-		// Date sequence is in 0,0,0,0 form
-		int[] correctDateSequence = MyTools.ConvertStringToIntArray( firstDimension[1] );
+		// Date sequence is in 0,0,0,0 form, so commas are stripped as for the colours below
+		int[] correctDateSequence = MyTools.ConvertStringToIntArray( firstDimension[1].Replace(",", string.Empty) );
 		dateController.SetUpCorrectDate( correctDateSequence );
 		infoText = "  Date: " + firstDimension[1];
 		// Contains colors 3,2,2, 1,3,4, 2,2,3,...
