@@ -173,7 +173,6 @@ public static partial class GameScenes
         overlay.quitOverlay.myClosingPanel = closing.gameObject;
         closing.gameObject.SetActive(false);
         overlay.debugInfoPanel.gameObject.AddComponent<Image>();
-        overlay.debugInfoPanel.slotInfos = Enumerable.Range(1, 6).Select(i => Host.Child(overlay.debugInfoPanel.gameObject, "M" + i, typeof(Text)).GetComponent<Text>()).ToArray();
         overlay.startingStory = Root<StartingStory>().gameObject;
         foreach (GameButton button in new[] { GameButton.CancelAndZoomOut, GameButton.MenuOptions }) overlay.gameObject.AddComponent<S2D_GameButtonTriggerer>().GameButton = button;
         FlashlightStatusButton flashlight = Hud(Host.Child(gui, "FlashlightStatusButton", typeof(BoxCollider2D), typeof(FlashlightStressIconsAdjuster), typeof(FlashlightStatusButton)).GetComponent<FlashlightStatusButton>());
