@@ -5,6 +5,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static PlayerSteps;
 using Object = UnityEngine.Object;
 
 // J17 win, J17b share, J18 the lose scene, J24 rating and review.
@@ -23,8 +24,6 @@ public class AfterGameTests
         state.reviewAskBackScene = ReviewAskBackScene.StartScene;
     }
 
-    static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
-
     static string Text(Component label) { return label.GetComponentInChildren<TextMeshProUGUI>().text; }
 
     // A button acts once its action delay has passed.
@@ -37,20 +36,14 @@ public class AfterGameTests
     // The bomb as a player reaches it from the intro, its starting story closed.
     static void Play()
     {
-        Host.Start(GameScenes.Intro);
-        Host.Step();
-        Host.Start("02a_MainBeginner");
-        Host.Run(8f);
-        Host.Tap(Find<StartingStory>()._okButton.gameObject);
-        Host.Run(2f);
+        AfterIntro("02a_MainBeginner");
+        CloseStory();
     }
 
     // Opens a scene after the intro (which holds the lasting managers).
     static T Open<T>(string scene) where T : Object
     {
-        Host.Start(GameScenes.Intro);
-        Host.Step();
-        Host.Start(scene);
+        AfterIntro(scene);
         Host.Step();
         return Find<T>();
     }
@@ -59,11 +52,7 @@ public class AfterGameTests
     public void AWonGameSavesItsStatsAndTheWinSceneWritesTheArticleBestTimeAndDifficulty()
     {
         Play();
-        foreach (CoverScrew screw in Object.FindObjectsOfType<CoverScrew>())
-        {
-            Host.Tap(screw.gameObject);
-            screw.SendMessage("DestroyScrew");
-        }
+        foreach (CoverScrew screw in Object.FindObjectsOfType<CoverScrew>()) Unscrew(screw);
         Host.Run(20f);
         foreach (Transform slot in Find<ModulesManager>().moduleSlots) slot.GetComponentInChildren<Module>().ResolveDisarm(true);
         Host.Run(6f);

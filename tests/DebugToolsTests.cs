@@ -7,6 +7,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
+using static PlayerSteps;
 using Object = UnityEngine.Object;
 
 // J32 debug tools: the settings scene's debug buttons, and in the bomb scenes the info panel, the hidden
@@ -21,8 +22,6 @@ public class DebugToolsTests
         AppState.Instance.currentModuleDifficulty = ModulesDifficulty.Beginner;
         AppState.Instance.useCustomModules = false;
     }
-
-    static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
 
     // The module dropdowns list all twelve modules; with the full game the bomb's pool holds them too.
     static void Play(bool fullGame = false)

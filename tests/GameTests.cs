@@ -5,6 +5,7 @@ using StandIn;
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
+using static PlayerSteps;
 using Object = UnityEngine.Object;
 
 // J6-J10, J15, J16, J16b and J18 in the bomb scenes, reached from the intro as a player reaches them.
@@ -21,43 +22,12 @@ public class GameTests
         state.distractionEnabled = true;
     }
 
-    static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
-
     // lightFailsAt (a share of the starting time, as the scene's light fail range holds it) pins the drawn time.
     static void Play(string scene = "02a_MainBeginner", float lightFailsAt = -1f)
     {
-        Host.Start(GameScenes.Intro);
-        Host.Step();
-        Host.Start(scene);
+        AfterIntro(scene);
         if (lightFailsAt >= 0f) Find<DistractionEffects>().lightFailTimeMin = Find<DistractionEffects>().lightFailTimeMax = lightFailsAt;
         Host.Step();
-    }
-
-    static void CloseStory()
-    {
-        Host.Run(8f);
-        Host.Tap(Find<StartingStory>()._okButton.gameObject);
-        Host.Run(2f);
-    }
-
-    // The screws' and the cover's animation events are called where their clips would call them.
-    static void Unscrew(CoverScrew screw)
-    {
-        Host.Tap(screw.gameObject);
-        screw.SendMessage("DestroyScrew");
-    }
-
-    static void CoverMovedAway()
-    {
-        foreach (string clipEvent in new[] { "AdjustTickSoundOnTimer", "EnableNavButtons", "DestroyCover" }) Find<MainCover>().SendMessage(clipEvent);
-    }
-
-    static void RemoveCover()
-    {
-        foreach (CoverScrew screw in Object.FindObjectsOfType<CoverScrew>()) Unscrew(screw);
-        Host.Step();
-        CoverMovedAway();
-        Host.Run(1.5f);
     }
 
     // HUD buttons are seen by the GUI camera, which stays where it is when the bomb camera zooms.

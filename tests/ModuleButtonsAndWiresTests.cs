@@ -3,6 +3,7 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static PlayerSteps;
 using Object = UnityEngine.Object;
 
 // J11 blinking buttons and J12 wires, played on the bomb from their prefabs: zoom to the module, read
@@ -19,29 +20,15 @@ public class ModuleButtonsAndWiresTests
         state.useCustomModules = false;
     }
 
-    static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
-
     // Starts a beginner bomb, closes the story, takes the cover off and zooms to the module.
     static T PlayModule<T>(int inputSources) where T : Component
     {
         AppModel.Instance.SetInputSourceCount(inputSources);
-        Host.Start(GameScenes.Intro);
-        Host.Step();
-        Host.Start("02a_MainBeginner");
-        Host.Run(8f);
-        Host.Tap(Find<StartingStory>()._okButton.gameObject);
-        Host.Run(2f);
-        foreach (CoverScrew screw in Object.FindObjectsOfType<CoverScrew>())
-        {
-            Host.Tap(screw.gameObject);
-            screw.SendMessage("DestroyScrew");
-        }
-        Host.Step();
-        foreach (string clipEvent in new[] { "AdjustTickSoundOnTimer", "EnableNavButtons", "DestroyCover" }) Find<MainCover>().SendMessage(clipEvent);
-        Host.Run(1.5f);
+        AfterIntro("02a_MainBeginner");
+        CloseStory();
+        RemoveCover();
         T module = Find<T>();
-        Host.Tap(module.transform.parent.GetComponentInChildren<NavButton>().gameObject);
-        Host.Run(1.5f);
+        ZoomTo<T>(module.transform.parent);
         return module;
     }
 

@@ -3,6 +3,7 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static PlayerSteps;
 using Object = UnityEngine.Object;
 
 // J13 (the triple safe, ModuleType9) and J14 (the electric locks, module 8), each played from its
@@ -24,24 +25,10 @@ public class ModuleSafeAndLocksTests
         state.distractionEnabled = false;
         state.useCustomModules = true;
         state.customModulesList = new[] { type, 10, 12 }.Select(i => ModuleDefinitions.ModuleListForVersionState(true).First(d => d.LoadPath == "_Prefabs/ModuleType" + i)).ToList();
-        Host.Start(GameScenes.Intro);
-        Host.Step();
-        Host.Start("02a_MainBeginner");
-        Host.Run(8f);
-        Host.Tap(Object.FindObjectOfType<StartingStory>()._okButton.gameObject);
-        Host.Run(2f);
-        foreach (CoverScrew screw in Object.FindObjectsOfType<CoverScrew>())
-        {
-            Host.Tap(screw.gameObject);
-            screw.SendMessage("DestroyScrew");
-        }
-        Host.Step();
-        foreach (string clipEvent in new[] { "AdjustTickSoundOnTimer", "EnableNavButtons", "DestroyCover" }) Object.FindObjectOfType<MainCover>().SendMessage(clipEvent);
-        Host.Run(1.5f);
-        Transform slot = Object.FindObjectOfType<ModulesManager>().moduleSlots[0];
-        Host.Tap(slot.GetComponentInChildren<NavButton>().gameObject);
-        Host.Run(1.5f);
-        return slot.GetComponentInChildren<T>();
+        AfterIntro("02a_MainBeginner");
+        CloseStory();
+        RemoveCover();
+        return ZoomTo<T>(Find<ModulesManager>().moduleSlots[0]);
     }
 
     static Vector2 At(Component part, float dy = 0f) { return Camera.main.WorldToScreenPoint(part.transform.position + new Vector3(0f, dy, 0f)); }
