@@ -235,8 +235,6 @@ namespace UnityEngine
         public void SetBool(int id, bool value) { _parameters[id] = value; history.Add(NameOf(id) + "=" + value); }
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public bool GetBool(int id) { object v; return _parameters.TryGetValue(id, out v) && v is bool && (bool)v; }
-        public void SetFloat(string name, float value) { _parameters[StringToHash(name)] = value; history.Add(name + "=" + value); }
-        public void SetInteger(string name, int value) { _parameters[StringToHash(name)] = value; history.Add(name + "=" + value); }
         public void SetTrigger(string name) { _parameters[StringToHash(name)] = true; history.Add(name); }
         public void ResetTrigger(string name) { _parameters.Remove(StringToHash(name)); }
         public void Play(string stateName) { history.Add("state:" + stateName); }

@@ -20,8 +20,6 @@ namespace UnityEngine
 
         public virtual string name { get { return _name; } set { _name = value; } }
 
-        public int GetInstanceID() { return _id; }
-
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
         public static bool operator ==(Object a, Object b)
@@ -408,8 +406,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName) { Engine.Invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
         public bool IsInvoking(string methodName) { return Engine.Invokes.Any(i => i.owner == this && i.method == methodName); }
         public bool IsInvoking() { return Engine.Invokes.Any(i => i.owner == this); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class ScriptableObject : Object
@@ -555,7 +551,6 @@ namespace UnityEngine
         public static void LogFormat(string format, params object[] args) { Engine.Write(LogType.Log, string.Format(format, args)); }
         public static void LogWarningFormat(string format, params object[] args) { Engine.Write(LogType.Warning, string.Format(format, args)); }
         public static void LogWarningFormat(Object context, string format, params object[] args) { Engine.Write(LogType.Warning, string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { Engine.Write(LogType.Error, string.Format(format, args)); }
     }
 
     public enum RuntimePlatform

@@ -95,7 +95,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return _held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return _up.Contains(key); }
-        public static bool anyKey { get { return _held.Count > 0; } }
         public static bool anyKeyDown { get { return _down.Count > 0; } }
 
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
