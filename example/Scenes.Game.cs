@@ -75,7 +75,9 @@ public static partial class GameScenes
                 Host.RegisterAsset("Covers-Main/Prefabs/Cover" + screws + color, cover);
             }
         }
-        for (int i = 0; i < 5; i++) Host.RegisterAsset("Explosives/Explosive" + i, Host.Prefab("Explosive" + i));
+        // Small screens load the explosives with a big font.
+        foreach (string suffix in new[] { "", "_BigFont" })
+            for (int i = 0; i < 5; i++) Host.RegisterAsset("Explosives/Explosive" + i + suffix, Host.Prefab("Explosive" + i + suffix));
         for (int i = 0; i < 3; i++) Host.RegisterAsset("Batteries/Battery" + i, Host.Prefab("Battery" + i));
     }
 
@@ -206,6 +208,8 @@ public static partial class GameScenes
         Hud(skip).transform.position = new Vector3(0f, 0f, 1f);
         ((RectTransform)skip.transform).sizeDelta = new Vector2(20f, 12f);
         Hud(story._okButton);
+        story._evacuationInProgressTerm = "StartingStory/EVACUATION_IN_PROGRESS";
+        story._evacutaionImpossibleTerm = "StartingStory/EVACUATION_IMPOSSIBLE";
         Root<CivilianCasulties>()._civlianCountTerm = "StartingStory/CIVILIANS_IN_DANGER";
         DebugTools(overlay, gui);
     }

@@ -1,17 +1,22 @@
+using System.Linq;
+using FenteTor.Audio;
 using FenteTor.GameInput;
 using FenteTor.UI;
 using StandIn;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-// The expert manual scene: the contents (chapter and module buttons), a few entries, the history and side
+// The expert manual scene: the contents (chapter and module buttons), their entries, the history and side
 // buttons, the version menu and the themes with their font size buttons.
 public static partial class GameScenes
 {
     static partial void RegisterManual()
     {
-        Scene("02d_ExpertManual", new[] { typeof(ExpertManualScene), typeof(ManualNavigationHistory), typeof(ManualThemes) }, () =>
+        Scene("02d_ExpertManual", new[] { typeof(ExpertManualScene), typeof(ManualNavigationHistory), typeof(ManualThemes), typeof(SceneMusicStarter) }, () =>
         {
+            // The expert reads to the manual's own music, which follows the menu music once the loading scene fades that.
+            Host.Set(Object.FindObjectOfType<SceneMusicStarter>(), "_musicToPlay", new S2D_AudioClip(Host.Clip("manualMusic", 120f)));
+            Host.Set(Object.FindObjectOfType<SceneMusicStarter>(), "_delay", 1f);
             Touchable();
             ExpertManualScene scene = Object.FindObjectOfType<ExpertManualScene>();
             ManualThemes themes = Object.FindObjectOfType<ManualThemes>();
@@ -33,28 +38,30 @@ public static partial class GameScenes
             Host.Set(scene, "_singleInputTerm", (I2.Loc.LocalizedString)"Manual/SingleInput");
             Host.Set(scene, "_mutlittouchInputTerm", (I2.Loc.LocalizedString)"Manual/Multitouch");
 
-            // One button per module, in the order of the definitions.
-            string[] modules = { "M01", "M02", "M03" };
+            // One button and one page per module of the game's list, in its order (M01 to M12).
+            ModuleDeffinition[] modules = ModuleDefinitions.ModuleListForVersionState(true).ToArray();
             ManualModuleDefinition[] definitions = new ManualModuleDefinition[modules.Length];
             GameObject grid = Host.Child(contents, "Modules");
+            Transform entries = Host.Get<Transform>(scene, "_entriesParent");
             for (int i = 0; i < modules.Length; i++)
             {
-                definitions[i] = new ManualModuleDefinition { _moduleNameTerm = "Modules/" + modules[i] };
-                Host.Set(definitions[i], "_contentID", modules[i]);
-                Place(Host.Child(grid, "Module" + modules[i], typeof(ManualModuleButton), typeof(FocusableElement)).GetComponent<ManualModuleButton>());
+                string id = "M" + (i + 1).ToString("00");
+                definitions[i] = new ManualModuleDefinition { _moduleNameTerm = modules[i].ModuleNameTranslationKey };
+                Host.Set(definitions[i], "_contentID", id);
+                Place(Host.Child(grid, "Module" + id, typeof(ManualModuleButton), typeof(FocusableElement)).GetComponent<ManualModuleButton>());
+                ManualPage(entries, id, typeof(ManualEntry_Module));
             }
             Host.Set(scene, "_moduleDefinitions", definitions);
 
-            // Entries start hidden. The intro holds one manual content listener of each kind; M01 a part
-            // of the multitouch layout, one of the single input layout and a picture of each.
-            Transform entries = Host.Get<Transform>(scene, "_entriesParent");
+            // Entries start hidden: the chapters of the contents and the module pages. The intro holds one
+            // manual content listener of each kind; M01 a part of the multitouch layout, one of the single
+            // input layout and a picture of each.
             ManualPage(entries, "I01", typeof(ManualEntry), typeof(ManualContent_Header), typeof(ManualContent_Paragraph), typeof(ManualContent_SimpleLabel));
-            GameObject m01 = ManualPage(entries, "M01", typeof(ManualEntry_Module));
+            foreach (string chapter in new[] { "I02", "I03", "X01", "X02", "X03" }) ManualPage(entries, chapter, typeof(ManualEntry));
+            GameObject m01 = entries.Find("EntryM01").gameObject;
             Host.Set(Host.Child(m01, "MultitouchOnly", typeof(ManualVersionAdjust_GamoObject)).GetComponent<ManualVersionAdjust_GamoObject>(), "_availableInMultitouch", true);
             Host.Set(Host.Child(m01, "SingleInputOnly", typeof(ManualVersionAdjust_GamoObject)).GetComponent<ManualVersionAdjust_GamoObject>(), "_availableInStandard", true);
             Host.Child(m01, "Picture", typeof(ManualVersionAdjust_Image));
-            ManualPage(entries, "M02", typeof(ManualEntry_Module));
-            ManualPage(entries, "M03", typeof(ManualEntry_Module));
 
             // Four button sprites per pad kind (the touch platform uses the Xbox set); the side buttons hear
             // the font size and history game buttons.

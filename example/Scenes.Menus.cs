@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using FenteTor.GameInput;
 using FenteTor.UI;
 using StandIn;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
@@ -18,13 +20,26 @@ public static partial class GameScenes
             GameObject flag = Host.Prefab("Flag", typeof(ManualLanguageFlag));
             Host.Set(manual, "_flagPrefab", flag);
             Host.Set(manual, "_mainFlag", Object.Instantiate(flag, manual.transform).GetComponent<ManualLanguageFlag>());
+            // The slide's download button is locked while the slide is hidden.
+            S2D_Button download = Place(Host.Get<S2D_Button>(manual, "_downloadManualButton"));
+            download.gameObject.AddComponent<FocusableElement>();
+            Host.Set(manual, "_buttons", new[] { download });
             Host.Set(scene, "_slides", new List<HTPSlide> { Slide<HTPSlide01>(scene, "_heroLabel"), Slide<HTPSlide02>(scene, "_expertsLabel", "_manualLabel"),
                 manual, Slide<HTPSlide04Last>(scene) });
+            // Activate (a pad's A) moves to the next slide.
+            S2D_GameButtonTriggerer activate = scene.gameObject.AddComponent<S2D_GameButtonTriggerer>();
+            activate.GameButton = GameButton.Activate;
+            activate.RelayButtonState = ButtonState.Down;
         });
         Scene("01a_Start", new[] { typeof(MainMenuScene), typeof(MainScreenNotification) }, () =>
         {
-            Menu<MainMenuScene>("", "_playAsHeroButton", "_playAsExpertButton", "_howToPlayButton", "_aboutFullButton", "_statsButton",
+            MainMenuScene menu = Menu<MainMenuScene>("", "_playAsHeroButton", "_playAsExpertButton", "_howToPlayButton", "_aboutFullButton", "_statsButton",
                 "_settingsButton", "_facebookButton", "_twitterButton", "_discordButton", "_discordFindPlayersButton");
+            S2D_SceneChangeButton credits = Place(Host.Child(menu.gameObject, "CreditsButton", typeof(S2D_SceneChangeButton)).GetComponent<S2D_SceneChangeButton>());
+            Host.Set(credits, "_sceneToLoadName", Credits);
+            Host.Set(credits, "_triggerSound", Host.Clip("click", 1f));
+            // The global stats feed's lines.
+            for (int i = 0; i < 3; i++) Host.Child(menu.gameObject, "GlobalStatsFeedSlot" + i, typeof(TextMeshProUGUI), typeof(FaderUITMText), typeof(GlobalStatsFeedSlot));
             // The notice's fader fades its label.
             MainScreenNotification notice = Object.FindObjectOfType<MainScreenNotification>();
             Host.Set(notice, "_textLabel", Host.Get<FaderUITMText>(notice, "_textFader").gameObject.AddComponent<TMPro.TextMeshProUGUI>());
@@ -34,6 +49,9 @@ public static partial class GameScenes
         Scene("01b_Settings", new[] { typeof(LanguagePicker), typeof(InputModePicker), typeof(SettingsScene) }, () =>
         {
             Menu<SettingsScene>("01a_Start", "_backButton", "_debugShortcutButton", "_debugResetPrefsButton", "_debugLocalizationDownloadButton");
+            InputModePicker inputMode = Object.FindObjectOfType<InputModePicker>();
+            inputMode._singleInputTerm = "Settings/SingleInput";
+            inputMode._multiInputTerm = "Settings/MultiInput";
             foreach (MonoBehaviour picker in new MonoBehaviour[] { Object.FindObjectOfType<LanguagePicker>(), Object.FindObjectOfType<InputModePicker>() })
             {
                 Place(Host.Get<S2D_Button>(picker, "_leftArrow"));
@@ -71,6 +89,8 @@ public static partial class GameScenes
             Host.Set(background, "_bacgroundImage", background.gameObject.AddComponent<Image>());
         }
         foreach (string label in labels) Host.Set(slide, label, Host.Child(slide.gameObject, label, typeof(S2D_SHB_Simple)).GetComponent<S2D_SHB_Simple>());
+        // A slide and its labels are hidden until the scene shows it.
+        foreach (S2D_ShowHideBehaviour shown in slide.GetComponentsInChildren<S2D_ShowHideBehaviour>(true)) Host.Set(shown, "_visibleOnStart", false);
         return slide;
     }
 }

@@ -3,9 +3,10 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 
-// The triple safe (ModuleType9): twelve colour buttons along the bottom; above them the main door,
-// whose collider covers the six Greek letter buttons and, behind the second door, the four date
-// digits with their arrows. The second door's collider covers the arrows until it slides up.
+// The triple safe (ModuleType9), laid out within its slot: twelve colour buttons along the bottom;
+// above them the main door, whose collider covers the six Greek letter buttons and, behind the second
+// door, the four date digits with their arrows. The second door's collider covers the arrows until it
+// slides up.
 // The tables are the prefab's: famous names with their year and colour counts per symbol, and the
 // door colours with four letter combinations each.
 public static partial class GameScenes
@@ -33,13 +34,13 @@ public static partial class GameScenes
         Type9ColorButtonsController colors = safe.colorController;
         colors.sprites = Sprites("T09/ColorButton", 6); // yellow, green, red: normal then pressed
         colors.colorSoundPitches = new[] { 1f, 1.2f, 0.8f };
-        colors.buttons = Enumerable.Range(0, 12).Select(i => Part<Type9ColorButton>(colors, "ColorButton" + i, -3.3f + 0.6f * i, -1.6f, 0.5f)).ToArray();
+        colors.buttons = Enumerable.Range(0, 12).Select(i => Part<Type9ColorButton>(colors, "ColorButton" + i, -2.09f + 0.38f * i, -1.5f, 0.34f)).ToArray();
         foreach (Type9ColorButton button in colors.buttons) button.myModule = module;
 
         Type9LetterButtonsController letters = safe.letterController;
         letters.greekLeters = Sprites("T09/Letter", 24);
         letters.secondDoorParts = Sprites("T09/SecondDoor", 2);
-        letters.letterButtons = Enumerable.Range(0, 6).Select(i => Part<Type9LetterButton>(letters, "LetterButton" + i, -2.5f + i, -0.9f, 0.5f)).ToArray();
+        letters.letterButtons = Enumerable.Range(0, 6).Select(i => Part<Type9LetterButton>(letters, "LetterButton" + i, -1.875f + 0.75f * i, -0.8f, 0.5f)).ToArray();
         foreach (Type9LetterButton button in letters.letterButtons) Host.Child(button.gameObject, "Letter", typeof(SpriteRenderer));
         Type9SecondDoor second = letters.secondDoor;
         second.transform.localPosition = new Vector3(0f, 0f, 0.2f);
@@ -66,7 +67,7 @@ public static partial class GameScenes
 
         Type9MainDoor door = colors.mainDoor;
         door.transform.localPosition = new Vector3(0f, 0f, 0.1f);
-        door.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(7f, 2.2f);
+        door.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(4.6f, 2.2f);
         door.letterButtons = letters.letterButtons;
         door.dateButtonsController = dates;
         Host.Set(door, "_secondDoor", second);

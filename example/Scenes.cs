@@ -32,7 +32,13 @@ public static partial class GameScenes
             Host.Set(intro, "_nextSceneName", Splash);
             SoundManager sound = Object.FindObjectOfType<SoundManager>();
             sound.sfxChannels = new[] { sound.gameObject.AddComponent<AudioSource>(), sound.gameObject.AddComponent<AudioSource>(), sound.gameObject.AddComponent<AudioSource>() };
-            Ticking(Object.FindObjectOfType<MenuBackgroundTicks>());
+            // The menu music starts with the menus (its own delay, not on awake) and plays on through them.
+            MenuBackgroundTicks ticks = Object.FindObjectOfType<MenuBackgroundTicks>();
+            Ticking(ticks);
+            ticks.musicAudioSource.clip = Host.Clip("menuMusic", 120f);
+            ticks.musicAudioSource.loop = true;
+            ticks.musicAudioSource.playOnAwake = false;
+            Host.Set(ticks, "_playMusicOnStart", true);
         });
         Scene(Splash, new[] { typeof(SplashScreen) }, () => Object.FindObjectOfType<SplashScreen>().splashScreenDuration = 3f);
         RegisterMenus();

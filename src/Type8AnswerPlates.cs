@@ -2,9 +2,10 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Judges the locks when a double plate controller below has all its plates held. The answer is
-/// right when exactly the required plates have their lock broken (held apart, as an inserted
-/// isolator holds them); every plate in the wrong state sparks and lets go of its finger.
+/// Judges the locks, while the module is armed, when a double plate controller below has all its
+/// plates held. The answer is right when exactly the required plates have their lock broken (held
+/// apart, as an inserted isolator holds them); every plate in the wrong state sparks and lets go of
+/// its finger.
 /// </summary>
 public class Type8AnswerPlates : MonoBehaviour
 {
@@ -22,6 +23,11 @@ public class Type8AnswerPlates : MonoBehaviour
 
     public void AnswerInput()
     {
+        if (!myModule.isArmed)
+        {
+            return;
+        }
+
         bool isCorrect = true;
         foreach (Type8ContactPlate plate in allPlates)
         {

@@ -62,6 +62,16 @@ public class GameTests
     }
 
     [Fact]
+    public void OnASmallScreenTheBombHoldsTheBigFontExplosive()
+    {
+        Host.SetScreen(800, 480);
+        Play();
+
+        Assert.Equal("Explosive" + Find<InitialExplosive>().explosiveTypeIndex + "_BigFont(Clone)", Find<InitialExplosive>().transform.GetChild(0).name);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void ACustomListFillsTheSlotsAndEachDifficultyGivesItsTimePerModule()
     {
         AppState.Instance.useCustomModules = true;
@@ -90,6 +100,8 @@ public class GameTests
         Assert.Equal("StartingStory/VENUE_" + AppState.Instance.currentVenue.VenueName + "_DESCRIPTION", story.venueDescription.GetComponent<TMPro.TextMeshProUGUI>().text);
         CivilianCasulties civilians = Find<CivilianCasulties>();
         Assert.Equal("Civilians in danger: " + (int)civilians.remainingCivilians, civilians.killCountText.text);
+        Assert.Equal(AppState.Instance.currentVenue.EvacuationAllowed ? "StartingStory/EVACUATION_IN_PROGRESS" : "StartingStory/EVACUATION_IMPOSSIBLE",
+            story.evacStatus.GetComponent<TMPro.TextMeshProUGUI>().text);
         Assert.False(Host.Get<bool>(story, "_allElementsShown"));
 
         Host.Run(8f);

@@ -9,6 +9,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static PlayerSteps;
 using Object = UnityEngine.Object;
 
 // J21 the expert manual (contents, pages, history, leaving), J21b themes and font size, J21c the manual
@@ -51,14 +52,6 @@ public class ManualTests
 
     ManualEntry Shown() { return Field<ManualEntry[]>("_entries").Single(e => e.gameObject.activeSelf); }
 
-    static void Press(InputControl control)
-    {
-        control.SetValue(1f);
-        Host.Step();
-        control.SetValue(0f);
-        Host.Step();
-    }
-
     [Fact]
     public void ContentsOpenPagesThatHistoryWalksAndCancelLeavesForTheFullGameOffer()
     {
@@ -70,7 +63,6 @@ public class ManualTests
         Host.Tap(new Vector2(960f, 540f));
         Host.Run(1.2f);
         Assert.True(Field<GameObject>("_tableOfContentsMainContainer").activeSelf);
-        Assert.Equal(new[] { "M01", "M02", "M03" }, Field<ManualModuleButton[]>("_moduleButtons").Select(b => b.ContentId));
 
         Tap(Module("M01"));
         Assert.Equal("M01", Shown().EntryId);
@@ -99,6 +91,25 @@ public class ManualTests
         Assert.Equal("01i_AboutFull", Host.ActiveScene);
         Assert.True(Host.Logged("Analytics.CustomEvent fullGameProposedToExpert"));
         Assert.Equal(21, PersistentData.GetInt("manualModulesOpenedLastAsk", -1));
+    }
+
+    [Fact]
+    public void EveryChapterAndEveryModuleOfTheGameHasItsPage()
+    {
+        ExpertManualScene.CurrentManualVersion = ManualVersion.SingleInput;
+        OpenManual();
+        var buttons = new[] { "_introButton", "_modusOperandiButton", "_fundamentalsButton", "_appendix1Button", "_appendix2Button", "_appendix3Button" }
+            .Zip(new[] { "I01", "I02", "I03", "X01", "X02", "X03" }, (button, id) => (Field<S2D_Button>(button), id)).ToList();
+        buttons.AddRange(Enumerable.Range(1, 12).Select(i => ((S2D_Button)Module("M" + i.ToString("00")), "M" + i.ToString("00"))));
+
+        foreach (var (button, id) in buttons)
+        {
+            Tap(button);
+            Assert.Equal(id, Shown().EntryId);
+            Tap(Field<S2D_Button>("_backToContentsButton"));
+        }
+        Assert.Equal("Modules/Module12_MusicalSymbols", Host.Get<TextMeshProUGUI>(Module("M12"), "_moduleNameLabel").text);
+        Assert.Empty(Host.Errors);
     }
 
     [Fact]
@@ -215,20 +226,15 @@ public class ManualTests
         Assert.Same(Host.Get<Sprite>(picture, "_standardSprite"), Host.Get<Image>(picture, "_targetImage").sprite);
     }
 
-    // How-to-play slide 3 as the slide's scene objects hold it: the button, the main flag and a flag prefab.
+    // How to play, moved on to its third slide (the printable manual).
     HTPSlide03Manual OpenSlide()
     {
-        HTPSlide03Manual slide = null;
-        Host.RegisterScene("htp3", 2, new[] { typeof(HTPSlide03Manual) }, () =>
-        {
-            Camera.main.gameObject.AddComponent<S2D_Raycaster>();
-            slide = Object.FindObjectOfType<HTPSlide03Manual>();
-            Host.Set(slide, "_flagPrefab", Host.Prefab("Flag", typeof(ManualLanguageFlag)));
-            GameScenes.Place(Host.Get<S2D_Button>(slide, "_downloadManualButton"));
-        });
-        Host.Start("htp3");
+        Host.Start("01a_HowToPlay");
         Host.Step(3);
-        return slide;
+        HowToPlayScene scene = Object.FindObjectOfType<HowToPlayScene>();
+        Tap(Host.Get<S2D_Button>(scene, "_rightArrow"));
+        Tap(Host.Get<S2D_Button>(scene, "_rightArrow"));
+        return Object.FindObjectOfType<HTPSlide03Manual>();
     }
 
     static List<ManualLanguageFlag> Flags(HTPSlide03Manual slide)
@@ -251,8 +257,7 @@ public class ManualTests
         Assert.Equal("ENGLISH", FlagName(main));
         Assert.True(Host.Get<RawImage>(main, "_flagRawImage").enabled);
 
-        Host.Tap(Host.Get<S2D_Button>(slide, "_downloadManualButton").gameObject);
-        Host.Run(0.5f);
+        Tap(Host.Get<S2D_Button>(slide, "_downloadManualButton"));
         Assert.Equal(new[] { "https://manuals.example/storage/manuals/manual-en-1.pdf" }, Host.OpenedUrls);
         Assert.True(Host.Logged("Analytics.CustomEvent manualDownloadClicked"));
     }
@@ -273,8 +278,7 @@ public class ManualTests
             Assert.True(Host.Logged("Available Manuals data updated form server"));
             Assert.Equal(new[] { "ENGLISH", "POLSKI" }, Flags(slide).Select(FlagName));
             Assert.Equal("POLSKI", FlagName(Host.Get<ManualLanguageFlag>(slide, "_mainFlag")));
-            Host.Tap(Host.Get<S2D_Button>(slide, "_downloadManualButton").gameObject);
-            Host.Run(0.5f);
+            Tap(Host.Get<S2D_Button>(slide, "_downloadManualButton"));
             Assert.Equal(new[] { "https://manuals.example/pl-2.pdf" }, Host.OpenedUrls);
         }
     }

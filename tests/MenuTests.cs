@@ -1,6 +1,7 @@
 using System.Linq;
 using FenteTor.UI;
 using I2.Loc;
+using InControl;
 using StandIn;
 using TMPro;
 using UnityEngine;
@@ -105,15 +106,18 @@ public class MenuTests
     [Fact]
     public void FirstRunOfHowToPlayHidesBackAndPlayAsHeroStartsTheTutorialGame()
     {
+        Scene<DevicesManager>(GameScenes.Intro);
         HowToPlayScene scene = Scene<HowToPlayScene>("01a_HowToPlay");
         var slides = Host.Get<System.Collections.Generic.List<HTPSlide>>(scene, "_slides");
         Assert.False(Host.Get<S2D_Button>(scene, "_backButton").gameObject.activeSelf);
-        Assert.True(Shown(slides[0]));
+        Assert.Equal(new[] { true, false, false, false }, slides.Select(Shown));
 
         Touch(scene, "_rightArrow");
-        Touch(scene, "_rightArrow");
+        InputDevice pad = new InputDevice("Pad");
+        InputManager.AttachDevice(pad);
+        PlayerSteps.Press(pad.Action1);
         Touch(scene, "_leftArrow");
-        Assert.True(Shown(slides[1]) && !Shown(slides[0]) && !Shown(slides[2]));
+        Assert.Equal(new[] { false, true, false, false }, slides.Select(Shown));
 
         Touch(scene, "_playAsHeroButton");
 
@@ -154,10 +158,14 @@ public class MenuTests
         Assert.True(Host.Get<GameObject>(settings, "_inputModeGroup").activeSelf);
         Assert.False(Host.Get<GameObject>(settings, "_restoreGroup").activeSelf || Host.Get<GameObject>(settings, "_vSyncGroup").activeSelf);
 
+        InputModePicker inputMode = Object.FindObjectOfType<InputModePicker>();
+        Assert.Equal("Settings/MultiInput", Text(Host.Get<MenuElementDecipher>(inputMode, "_currentValueDecipher")));
+
         Touch(language, "_rightArrow");
-        Touch(Object.FindObjectOfType<InputModePicker>(), "_leftArrow");
+        Touch(inputMode, "_leftArrow");
         Host.Run(2f);
         Assert.Equal("Français", Text(Host.Get<MenuElementDecipher>(language, "_languageNameDecipher")));
+        Assert.Equal("Settings/SingleInput", Text(Host.Get<MenuElementDecipher>(inputMode, "_currentValueDecipher")));
         Touch(settings, "_backButton");
 
         Assert.Equal("01a_Start", Host.ActiveScene);
@@ -169,7 +177,9 @@ public class MenuTests
     [Fact]
     public void CreditsShowTheVersionPrivacyFailsQuietlyAndFeedbackAsksForARating()
     {
-        CreditsScene credits = Scene<CreditsScene>(GameScenes.Credits);
+        Host.Tap(Scene<MainMenuScene>("01a_Start").transform.Find("CreditsButton").gameObject);
+        Host.Run(0.3f);
+        CreditsScene credits = Object.FindObjectOfType<CreditsScene>();
         Assert.Equal("version " + Application.version, Host.Get<TextMeshProUGUI>(credits, "_versionLabel").text);
 
         Touch(credits, "_privacySettingsButton");

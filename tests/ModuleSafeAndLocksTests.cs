@@ -16,19 +16,19 @@ public class ModuleSafeAndLocksTests
         GameScenes.Register();
     }
 
-    // A beginner game with the module in the first slot, the story closed, the cover off and the
-    // camera zoomed to the module.
-    static T Zoomed<T>(int type) where T : Component
+    // A beginner game with the locks and, in the next slot, the safe, the story closed, the cover off and
+    // the camera zoomed to the module.
+    static T Zoomed<T>() where T : Component
     {
         AppState state = AppState.Instance;
         state.currentTimeDifficulty = TimeDifficulty.Beginner;
         state.distractionEnabled = false;
         state.useCustomModules = true;
-        state.customModulesList = new[] { type, 10, 12 }.Select(i => ModuleDefinitions.ModuleListForVersionState(true).First(d => d.LoadPath == "_Prefabs/ModuleType" + i)).ToList();
+        state.customModulesList = new[] { 8, 9, 12 }.Select(i => ModuleDefinitions.ModuleListForVersionState(true).First(d => d.LoadPath == "_Prefabs/ModuleType" + i)).ToList();
         AfterIntro("02a_MainBeginner");
         CloseStory();
         RemoveCover();
-        return ZoomTo<T>(Find<ModulesManager>().moduleSlots[0]);
+        return ZoomTo<T>(Find<ModulesManager>().moduleSlots.First(slot => slot.GetComponentInChildren<T>() != null));
     }
 
     static Vector2 At(Component part, float dy = 0f) { return Camera.main.WorldToScreenPoint(part.transform.position + new Vector3(0f, dy, 0f)); }
@@ -78,7 +78,7 @@ public class ModuleSafeAndLocksTests
     [Fact]
     public void TheRightColoursLettersAndHeldDateOpenTheSafeAndDisarmIt()
     {
-        ModuleType9 safe = Zoomed<ModuleType9>(9);
+        ModuleType9 safe = Zoomed<ModuleType9>();
         Module module = safe.GetComponent<Module>();
 
         string[] entry = HoldColours(safe);
@@ -103,7 +103,7 @@ public class ModuleSafeAndLocksTests
     [Fact]
     public void WrongColoursKeepTheMainDoorShutAndWrongLettersTheSecondSoNothingOpens()
     {
-        ModuleType9 safe = Zoomed<ModuleType9>(9);
+        ModuleType9 safe = Zoomed<ModuleType9>();
         Type9MainDoor door = safe.colorController.mainDoor;
 
         HoldColours(safe, right: false);
@@ -134,7 +134,7 @@ public class ModuleSafeAndLocksTests
     [Fact]
     public void TheDateDisarmsOnlyWhenItIsStillSetASecondLater()
     {
-        ModuleType9 safe = Zoomed<ModuleType9>(9);
+        ModuleType9 safe = Zoomed<ModuleType9>();
         string[] entry = HoldColours(safe);
         foreach (Type9LetterButton letter in RightLetters(safe)) Host.Tap(letter.gameObject);
         Host.Run(1.2f);
@@ -185,7 +185,7 @@ public class ModuleSafeAndLocksTests
     [Fact]
     public void IsolatingTheRequiredLocksAndHoldingTheDoublePlateDisarmsTheLocks()
     {
-        Type8AnswerPlates answer = Zoomed<Type8AnswerPlates>(8);
+        Type8AnswerPlates answer = Zoomed<Type8AnswerPlates>();
         Module module = answer.GetComponent<Module>();
 
         foreach (Type8ContactPlate north in Locks(answer).Where(p => answer.requiredBrokenPlates.Contains(p)))
@@ -204,13 +204,21 @@ public class ModuleSafeAndLocksTests
         Assert.False(module.isArmed);
         Assert.Contains("armOff", Host.AnimatorHistory(Indicator(module)));
         Assert.Empty(Object.FindObjectsOfType<Type8Spark>());
+
+        // Once disarmed (and zoomed out), a wrong lock set held apart and answered is no strike.
+        Host.Run(3f);
+        ZoomTo<Type8AnswerPlates>(module.transform.parent);
+        PullApart(Locks(answer).First(p => !answer.requiredBrokenPlates.Contains(p)), 4);
+        Answer(answer);
+        Host.Run(1f);
+        Assert.Equal(0, module.noOfDisarmFails);
         Assert.Empty(Host.Errors);
     }
 
     [Fact]
     public void AnsweringWithAWrongLockSetSparksTheWrongPlatesAndFails()
     {
-        Type8AnswerPlates answer = Zoomed<Type8AnswerPlates>(8);
+        Type8AnswerPlates answer = Zoomed<Type8AnswerPlates>();
         Module module = answer.GetComponent<Module>();
         int left = Object.FindObjectOfType<CountDownTimer>().currentTimeLeft;
 
@@ -230,7 +238,7 @@ public class ModuleSafeAndLocksTests
     [Fact]
     public void AnIsolatorGoesInOnlyWhereThePlatesAreFarEnoughApartAndAReleasedLockReconnects()
     {
-        Type8AnswerPlates answer = Zoomed<Type8AnswerPlates>(8);
+        Type8AnswerPlates answer = Zoomed<Type8AnswerPlates>();
         Type8ContactPlate north = Locks(answer)[0];
         Transform slot = north.transform.parent.Find("Isolator");
 

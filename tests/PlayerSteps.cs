@@ -16,6 +16,15 @@ static class PlayerSteps
         Host.Start(scene);
     }
 
+    // A pad's button pressed for a frame and let go.
+    public static void Press(InControl.InputControl control)
+    {
+        control.SetValue(1f);
+        Host.Step();
+        control.SetValue(0f);
+        Host.Step();
+    }
+
     public static void CloseStory()
     {
         Host.Run(8f);

@@ -20,15 +20,8 @@ public class ServicesTests
     {
         using (GameServer server = new GameServer("1000-0-2000-86400-300-0-700-0"))
         {
-            Host.RegisterScene("feed", 0, new[] { typeof(GlobalStatsDisplayer), typeof(GlobalStatsFeedSlot), typeof(GlobalStatsFeedSlot) }, () =>
-            {
-                foreach (GlobalStatsFeedSlot slot in Object.FindObjectsOfType<GlobalStatsFeedSlot>())
-                {
-                    slot.gameObject.AddComponent<TextMeshProUGUI>();
-                    slot.gameObject.AddComponent<FaderUITMText>();
-                }
-            });
-            Host.Start("feed");
+            GameScenes.Register();
+            PlayerSteps.AfterIntro("01a_Start");
             TextMeshProUGUI[] texts = Object.FindObjectsOfType<GlobalStatsFeedSlot>().Select(s => s.GetComponent<TextMeshProUGUI>()).ToArray();
 
             var seen = new System.Collections.Generic.HashSet<string>();

@@ -14,6 +14,7 @@ public class SoundAndLabelTests
     public SoundAndLabelTests()
     {
         Host.Reset();
+        GameScenes.Register();
     }
 
     static AudioSource Playing(GameObject holder, AudioClip clip)
@@ -21,52 +22,42 @@ public class SoundAndLabelTests
         return holder.GetComponents<AudioSource>().FirstOrDefault(s => s.isPlaying && s.clip == clip);
     }
 
+    // The menu music plays from the intro on; a button's sound fades as its scene changes; the loading scene
+    // fades the menu music and the manual starts its own while the menu ticks fade out.
     [Fact]
     public void SoundEffectAndMusicStartFadeAndStopAsTheScenesAsk()
     {
-        AudioClip menuMusic = Host.Clip("menu", 60f), gameMusic = Host.Clip("game", 60f), click = Host.Clip("click", 1f);
-        S2D_SceneChangeButton play = null;
-        MenuBackgroundTicks ticks = null;
-        Host.RegisterScene("menu", 0, new[] { typeof(MenuBackgroundTicks), typeof(SceneMusicStarter) }, () =>
-        {
-            Camera.main.gameObject.AddComponent<S2D_Raycaster>();
-            ticks = Object.FindObjectOfType<MenuBackgroundTicks>();
-            Host.Set(ticks, "_playMusicOnStart", true);
-            ticks.musicAudioSource.clip = Host.Clip("ticks", 60f);
-            SceneMusicStarter starter = Object.FindObjectOfType<SceneMusicStarter>();
-            Host.Set(starter, "_musicToPlay", new S2D_AudioClip(menuMusic));
-            Host.Set(starter, "_delay", 0.5f);
-            play = new GameObject("Play", typeof(BoxCollider2D), typeof(S2D_SceneChangeButton)).GetComponent<S2D_SceneChangeButton>();
-            Host.Set(play, "_triggerSound", click);
-            Host.Set(play, "_sceneToLoadName", "loading");
-        });
-        Host.RegisterScene("loading", 1, new[] { typeof(LoadingScene), typeof(SceneMusicStarter) },
-            () => Host.Set(Object.FindObjectOfType<SceneMusicStarter>(), "_musicToPlay", new S2D_AudioClip(gameMusic)));
-        Host.Start("menu");
-
-        Host.Run(0.4f);
-        Assert.Null(Playing(Music.Player.gameObject, menuMusic));
-        Host.Run(0.2f);
-        Assert.Equal(0.25f, Playing(Music.Player.gameObject, menuMusic).volume, 3);
-        Host.Run(4f);
+        PlayerSteps.AfterIntro("01a_Start");
+        MenuBackgroundTicks ticks = MenuBackgroundTicks.Instance;
+        Host.Run(3.5f);
+        Assert.False(ticks.musicAudioSource.isPlaying);
+        Host.Run(1f);
         Assert.True(ticks.musicAudioSource.isPlaying);
 
-        Host.Tap(play.gameObject);
+        GameObject credits = Object.FindObjectOfType<MainMenuScene>().transform.Find("CreditsButton").gameObject;
+        AudioClip click = Host.Get<AudioClip>(credits.GetComponent<S2D_SceneChangeButton>(), "_triggerSound");
+        Host.Tap(credits);
         AudioSource sfx = Playing(SFX.Player.gameObject, click);
         Assert.Equal(1f, sfx.volume);
         Host.Run(0.3f);
-        Assert.Equal("loading", Host.ActiveScene);
+        Assert.Equal(GameScenes.Credits, Host.ActiveScene);
         Assert.InRange(sfx.volume, 0.1f, 0.9f);
         Host.Run(1f);
         Assert.False(sfx.isPlaying);
 
-        Assert.InRange(Playing(Music.Player.gameObject, menuMusic).volume, 0.05f, 0.2f);
-        Assert.InRange(ticks.musicAudioSource.volume, 0.6f, 0.8f);
-        Host.Run(2f);
-        Assert.Equal(0.25f, Playing(Music.Player.gameObject, gameMusic).volume, 3);
-        Assert.Null(Playing(Music.Player.gameObject, menuMusic));
+        Host.Tap(Host.Get<S2D_Button>(Object.FindObjectOfType<CreditsScene>(), "_backButton").gameObject);
+        Host.Run(0.3f);
+        Host.Tap(Host.Get<S2D_Button>(Object.FindObjectOfType<MainMenuScene>(), "_playAsExpertButton").gameObject);
+        Host.Run(1f);
+        Assert.Equal("01h_LoadingScene", Host.ActiveScene);
+        Assert.InRange(ticks.musicAudioSource.volume, 0.6f, 0.95f);
         Host.Run(3f);
-        Assert.False(ticks.musicAudioSource.isPlaying);
+        Assert.Equal("02d_ExpertManual", Host.ActiveScene);
+        AudioClip manualMusic = Host.Get<S2D_AudioClip>(Object.FindObjectOfType<SceneMusicStarter>(), "_musicToPlay").Clip;
+        Assert.Equal(0.25f, Playing(Music.Player.gameObject, manualMusic).volume, 3);
+        Host.Run(12f);
+        Assert.True(ticks == null);
+        Assert.NotNull(Playing(Music.Player.gameObject, manualMusic));
     }
 
     [Fact]
@@ -74,12 +65,7 @@ public class SoundAndLabelTests
     {
         PersistentData.SetFloat("music_volume", 0.5f);
         AudioClip tick = Host.Clip("tick", 1f), minute = Host.Clip("minute", 10f), other = Host.Clip("other", 10f), win = Host.Clip("win", 3f);
-        Host.RegisterScene("game", 0, new[] { typeof(SoundManager) }, () =>
-        {
-            SoundManager sound = Object.FindObjectOfType<SoundManager>();
-            sound.sfxChannels = new[] { sound.gameObject.AddComponent<AudioSource>(), sound.gameObject.AddComponent<AudioSource>(), sound.gameObject.AddComponent<AudioSource>() };
-        });
-        Host.Start("game");
+        Host.Start(GameScenes.Intro);
         Host.Step();
         SoundManager manager = SoundManager.Instance;
 
@@ -108,51 +94,31 @@ public class SoundAndLabelTests
         Assert.False(manager.sfxChannels[1].mute);
     }
 
-    static TextMeshProUGUI StartLabelScene<T>(string term) where T : LabelTranslator
-    {
-        Host.RegisterScene("label", 0, new[] { typeof(T) }, () => Object.FindObjectOfType<T>()._I2Term = term);
-        Host.Start("label");
-        return Object.FindObjectOfType<T>().GetComponentInChildren<TextMeshProUGUI>();
-    }
-
+    // The language picked in the settings shows in the next scene's labels: the loading text deciphers into it.
     [Fact]
-    public void ALabelShowsItsTermInTheCurrentLanguageAndTheNextSceneShowsTheNewLanguage()
+    public void ALabelShowsItsTermInThePickedLanguageAndTheDecipherRevealEndsWithIt()
     {
-        TextMeshProUGUI label = StartLabelScene<LabelTranslator>("Settings/NativeLanguageName");
+        PlayerSteps.AfterIntro("01b_Settings");
         Host.Step();
-        Assert.Equal("English", label.text);
-
-        LocalizationManager.CurrentLanguage = "French";
-        LevelManager.Instance.LoadLevel("label");
-        Host.Step(2);
-
-        Assert.Equal("Français", Object.FindObjectOfType<LabelTranslator>().GetComponentInChildren<TextMeshProUGUI>().text);
-        Assert.Empty(Host.Errors);
-    }
-
-    [Fact]
-    public void TheDecipherRevealEndsWithTheFinalTextAndItsMessage()
-    {
-        Host.RegisterScene("next", 1, new System.Type[0]);
-        AppState.Instance.sceneToLoad = "next";
-        Host.RegisterScene("loading", 0, new[] { typeof(LoadingScene) }, () =>
-        {
-            GameObject title = Object.FindObjectOfType<LoadingScene>().gameObject;
-            title.AddComponent<MenuElementDecipher>()._I2Term = "Settings/NativeLanguageName";
-            Host.Child(title, "Label", typeof(TextMeshProUGUI));
-        });
-        Host.Start("loading");
+        Host.Tap(Host.Get<S2D_Button>(Object.FindObjectOfType<LanguagePicker>(), "_rightArrow").gameObject);
+        Host.Run(0.3f);
+        Host.Tap(Host.Get<S2D_Button>(Object.FindObjectOfType<SettingsScene>(), "_backButton").gameObject);
+        Host.Run(0.3f);
+        Host.Tap(Host.Get<S2D_Button>(Object.FindObjectOfType<MainMenuScene>(), "_playAsExpertButton").gameObject);
+        Host.Run(0.3f);
+        Assert.Equal("01h_LoadingScene", Host.ActiveScene);
         TextMeshProUGUI label = Object.FindObjectOfType<MenuElementDecipher>().GetComponentInChildren<TextMeshProUGUI>();
 
         Host.Run(0.5f);
-        Assert.Equal(7, label.text.Length);
-        Assert.NotEqual("English", label.text);
-        Assert.Equal("loading", Host.ActiveScene);
+        Assert.Equal("Chargement".Length, label.text.Length);
+        Assert.NotEqual("Chargement", label.text);
+        Assert.Equal("01h_LoadingScene", Host.ActiveScene);
         Host.Run(1.2f);
 
-        Assert.Equal("English", label.text);
+        Assert.Equal("Chargement", label.text);
         Assert.Equal(0f, label.fontMaterial.GetFloat(ShaderUtilities.ID_OutlineSoftness));
-        Assert.Equal("next", Host.ActiveScene);
+        Assert.Equal("02d_ExpertManual", Host.ActiveScene);
+        Assert.Empty(Host.Errors);
     }
 
     [Fact]
