@@ -34,10 +34,12 @@ public static partial class GameScenes
         Scene("01a_Start", new[] { typeof(MainMenuScene), typeof(MainScreenNotification) }, () =>
         {
             MainMenuScene menu = Menu<MainMenuScene>("", "_playAsHeroButton", "_playAsExpertButton", "_howToPlayButton", "_aboutFullButton", "_statsButton",
-                "_settingsButton", "_facebookButton", "_twitterButton", "_discordButton", "_discordFindPlayersButton");
+                "_settingsButton", "_facebookButton", "_twitterButton", "_discordButton", "_discordFindPlayersButton", "_notificationButton");
             S2D_SceneChangeButton credits = Place(Host.Child(menu.gameObject, "CreditsButton", typeof(S2D_SceneChangeButton)).GetComponent<S2D_SceneChangeButton>());
             Host.Set(credits, "_sceneToLoadName", Credits);
             Host.Set(credits, "_triggerSound", Host.Clip("click", 1f));
+            // The sale badge on the full version button.
+            Host.Child(Host.Get<S2D_Button>(menu, "_aboutFullButton").gameObject, "SaleBadge", typeof(FullVersionSaleInfo));
             // The global stats feed's lines.
             for (int i = 0; i < 3; i++) Host.Child(menu.gameObject, "GlobalStatsFeedSlot" + i, typeof(TextMeshProUGUI), typeof(FaderUITMText), typeof(GlobalStatsFeedSlot));
             // The notice's fader fades its label.

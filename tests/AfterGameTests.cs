@@ -155,6 +155,28 @@ public class AfterGameTests
     }
 
     [Fact]
+    public void WithTheRemoteSwitchOnAWinAsksForAReviewAfterTheFirstWinButNotTheFourthAndSoDoesCreditsFeedback()
+    {
+        using (new RemoteSettingsFile("""{ "REVIEW_ASK_ENABLED": true }"""))
+        {
+            PrefsManager.SetTotalGamesWonCount(1);
+            Touch(Open<WinScene>("03a_Win"), "_continueButton");
+            Assert.Equal("03c_RateForReward", Host.ActiveScene);
+            Assert.Equal(1, PrefsManager.GetLastReviewAskWonCount());
+            Assert.Equal(ReviewAskBackScene.WinScene, AppState.Instance.reviewAskBackScene);
+            Assert.True(Host.Logged("Analytics.CustomEvent ratingPopupAutoOpened"));
+
+            PrefsManager.SetLastReviewAskWonCount(3);
+            PrefsManager.SetTotalGamesWonCount(4);
+            Touch(Open<WinScene>("03a_Win"), "_continueButton");
+            Assert.Equal("03a_WinSecondary", Host.ActiveScene);
+
+            Touch(Open<CreditsScene>(GameScenes.Credits), "_feedbackButton");
+            Assert.Equal("03c_RateForReward", Host.ActiveScene);
+        }
+    }
+
+    [Fact]
     public void YesForARewardOpensTheReviewPageRewardsAndThanksOnReturn()
     {
         AppState.Instance.reviewAskBackScene = ReviewAskBackScene.WinScene;

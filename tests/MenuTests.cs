@@ -68,6 +68,23 @@ public class MenuTests
     }
 
     [Fact]
+    public void TheRemoteNotificationShowsItsTextAndOpensItsLink()
+    {
+        using (new RemoteSettingsFile("""{ "NOTIFICATION_TEXT": "Tournament tonight", "NOTIFICATION_URL": "https://www.game-site.example/tournament" }"""))
+        {
+            MainMenuScene menu = Scene<MainMenuScene>("01a_Start");
+            Assert.True(Host.Get<GameObject>(menu, "_notificationArea").activeSelf);
+            Assert.Equal("Tournament tonight", Host.Get<TextMeshProUGUI>(menu, "_notificationText").text);
+            Assert.Equal("Tournament tonight", Host.Get<TextMeshProUGUI>(Object.FindObjectOfType<MainScreenNotification>(), "_textLabel").text);
+
+            Touch(menu, "_notificationButton");
+
+            Assert.Equal(new[] { "https://www.game-site.example/tournament" }, Host.OpenedUrls);
+            Assert.True(Host.Logged("Analytics.CustomEvent notificationTextClicked"));
+        }
+    }
+
+    [Fact]
     public void LoadingSceneLoadsTheTargetOnceTheDecipherEnds()
     {
         AppState.Instance.sceneToLoad = "01e_Stats";
@@ -188,5 +205,22 @@ public class MenuTests
 
         Touch(credits, "_feedbackButton");
         Assert.Equal("03d_RateNoReward", Host.ActiveScene);
+    }
+
+    [Fact]
+    public void ThePrivacyButtonOpensThePrivacyPageAndRefreshesTheOptOutOnReturn()
+    {
+        using (new RemoteSettingsFile("""{ "DATA_PRIVACY_URL": "https://privacy.example/game" }"""))
+        {
+            CreditsScene credits = Scene<CreditsScene>(GameScenes.Credits);
+
+            Touch(credits, "_privacySettingsButton");
+            Assert.Equal(new[] { "https://privacy.example/game" }, Host.OpenedUrls);
+            Assert.False(Host.Logged("DataPrivacy.FetchOptOutStatus"));
+            Host.Focus(false);
+            Host.Focus(true);
+
+            Assert.True(Host.Logged("DataPrivacy.FetchOptOutStatus"));
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using FenteTor.UI;
 using StandIn;
 using TMPro;
@@ -58,6 +59,28 @@ public class PurchaseTests
 
         TapBack();
         Assert.Equal("01a_Start", Host.ActiveScene);
+    }
+
+    [Fact]
+    public void APromotionShowsTheListPriceAndItsReasonAndTheMenuShowsTheSaleBadge()
+    {
+        using (new RemoteSettingsFile("""{ "PROMO_IS_ENABLED": true, "PROMO_PERCENTAGE_OFF_VALUE": 40, "PROMO_REASON_TEXT": "SUMMER SALE", "PROMO_EXPIRE_INFO_TEXT": "Two days left" }"""))
+        {
+            AppState.Instance.fullInfoBackScene = FullInfoBackScene.StartScene;
+            Open("01i_AboutFull");
+            Host.Run(5f);
+
+            AboutFullScene about = Object.FindObjectOfType<AboutFullScene>();
+            Assert.True(Host.Get<CanvasGroup>(about, "_fullPriceContainer").gameObject.activeSelf);
+            Assert.Equal(new[] { "$5.99", "$9.99", "— 40%", "SUMMER SALE", "Two days left" }, new[] { "_fullPricePostDiscountPriceLabel", "_fullPricePreDiscountPriceLabel",
+                "_fullPriceDiscountValueLabel", "_fullPricePromoReasonLabel", "_fullPricePromoExpieryLabel" }.Select(label => Host.Get<TextMeshProUGUI>(about, label).text));
+
+            TapBack();
+            FullVersionSaleInfo badge = Object.FindObjectOfType<FullVersionSaleInfo>();
+            Assert.Equal("-<size=120%>40</size><size=80%>%</size>", Host.Get<TextMeshProUGUI>(badge, "_label").text);
+            Host.Run(1.5f);
+            Assert.Contains("show", Host.AnimatorHistory(Host.Get<Animator>(badge, "_animator")));
+        }
     }
 
     [Fact]
