@@ -53,6 +53,7 @@ public class CivilianCasulties : MonoBehaviour {
 				CancelInvoke();
 				remainingCivilians = finalCivCasulties;
 			}
+			DisplayKillCountText();
 			
 		} 
 	}

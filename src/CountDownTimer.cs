@@ -48,8 +48,8 @@ public class CountDownTimer : MonoBehaviour {
 	public bool isTimerStarted = false;
 
 	/// <summary>
-	/// Last whole second reached by CountDown; penalties subtract from this and not from the
-	/// animated value.
+	/// Last whole second set by SetUpTimer or reached by CountDown; penalties subtract from this and
+	/// not from the animated value.
 	/// </summary>
 	int fastInvokeTargetTimeLeft = 300;
 	
@@ -82,6 +82,7 @@ public class CountDownTimer : MonoBehaviour {
         
         currentTimeLeft = timeTillBoom + 25;
 		startingTimeTillBoom = currentTimeLeft;
+		fastInvokeTargetTimeLeft = currentTimeLeft;
 		CancelInvoke("CountDown");
 		effects.DistractionSetUp(startingTimeTillBoom);
 		SetupTickSound();

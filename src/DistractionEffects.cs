@@ -135,9 +135,9 @@ public class DistractionEffects : MonoBehaviour {
 			Debug.Log("Total time till boom: " + _startingTimeLeft.ToString () + " Light will fail at: " + lightFailTime);
 
         // Rate reaches 1 after (start minus stressMaximumAt) seconds; example: 360 s start and 60
-        // gives 1/300 per second. A start equal to stressMaximumAt divides by zero and a smaller
-        // one gives a negative rate.
-        stressIncrementRate = 1 / (float)(_startingTimeLeft - stressMaximumAt);
+        // gives 1/300 per second. A start at or below stressMaximumAt takes the fixed 0.1, as
+        // AdjustStressIncrement does.
+        stressIncrementRate = _startingTimeLeft > stressMaximumAt ? 1 / (float)(_startingTimeLeft - stressMaximumAt) : 0.1f;
 
 		if(Debug.isDebugBuild)
 			Debug.Log("Stress will rise at " + stressIncrementRate + " per second");
@@ -244,9 +244,9 @@ public class DistractionEffects : MonoBehaviour {
         myAnim.SetBool("lightFail1", true);
         isLightFailed = true;
         hasLightFailed = true;
-        // The button gets 10 seconds before the instruction appears and the light counts as
-        // totally failed.
-        flStatusButton.SetActive(true, 10f);
+        // The button gets hintButtonAheadTIme seconds before the instruction appears and the light
+        // counts as totally failed.
+        flStatusButton.SetActive(true, hintButtonAheadTIme);
 
         SoundManager.Instance.PlayRandomizedSfx(lightFailSoundEffect, 0.8f, 1.2f);
     }   

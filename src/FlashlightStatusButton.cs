@@ -72,6 +72,9 @@ public class FlashlightStatusButton : MonoBehaviour, IGameButtonsListener
             myButtonLabel.FadeOut(0.5f, 0f);
             myHoldTimerFader.FadeOut(0.5f, 0f);
             iconAnimator.enabled = false;
+            isInstructionVisible = false;
+            isLightTotalFailed = false;
+            isHoldTimerVisible = false;
         }
     }
 

@@ -76,7 +76,7 @@ public class ModuleDefinitions : MonoBehaviour
         {
             // Only 3, 4 or 6 slots fill anything here; any other count returns an empty list.
             // Indexing past the end of a short list throws, and the catch falls back to the full
-            // list.
+            // list alone.
             try
             {
                 // With 3 slots Normal uses no Expert module; 4 and 6 slots add one.
@@ -105,8 +105,8 @@ public class ModuleDefinitions : MonoBehaviour
             }
             catch (System.Exception e)
             {
-                // Any entries added before the throw stay in the list, so the result holds them
-                // plus the full list.
+                // Entries added before the throw are dropped, so the result is the full list alone.
+                modulesPulledForSlots.Clear();
                 modulesPulledForSlots.AddRange(ModuleListForVersionState(true));
 
                 if (Debug.isDebugBuild)
@@ -145,6 +145,7 @@ public class ModuleDefinitions : MonoBehaviour
             }
             catch (System.Exception e)
             {
+                modulesPulledForSlots.Clear();
                 modulesPulledForSlots.AddRange(ModuleListForVersionState(true));
 
                 if (Debug.isDebugBuild)

@@ -173,6 +173,7 @@ public class OverlayBehaviour : MonoBehaviour, FenteTor.GameInput.IGameButtonsLi
         }
 
         helperTimer.Disable();
+        CancelInvoke("EnableZoomOutIcon");
         DisableZoomOutIcon();
         quitButton.Show(0.5f);
         _isZoomedIn = false;

@@ -27,6 +27,7 @@ public class ZoomInIconBehaviour : MonoBehaviour
         if (atOnce)
         {
             myAnim.SetBool("visible", false);
+            outlineAnim.enabled = false;
         }
         else
         {

@@ -118,6 +118,21 @@ public class GameTests
     }
 
     [Fact]
+    public void AfterTheStoryTheCounterShowsEachEvacuationStep()
+    {
+        AppState.Instance.currentTimeDifficulty = TimeDifficulty.Expert;
+        do Play(); while (!AppState.Instance.currentVenue.EvacuationAllowed);
+        CloseStory();
+        CivilianCasulties civilians = Find<CivilianCasulties>();
+        float before = civilians.remainingCivilians;
+
+        Host.Run(3f);
+
+        Assert.True(civilians.remainingCivilians < before);
+        Assert.Equal("Civilians in danger: " + (int)civilians.remainingCivilians, civilians.killCountText.text);
+    }
+
+    [Fact]
     public void ATouchSkipsTheStoryTexts()
     {
         Play();

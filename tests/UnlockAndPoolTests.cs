@@ -38,11 +38,12 @@ public class UnlockAndPoolTests
         AppState.Instance.currentModuleDifficulty = ModulesDifficulty.Beginner;
         Assert.Equal(12, ModuleDefinitions.PullModulesForSlots(4).Count);
 
-        // Normal and Expert keep what they picked before the pool ran out, then add the full list.
+        // Normal and Expert drop what they picked before the pool ran out: the full list alone.
         AppState.Instance.currentModuleDifficulty = ModulesDifficulty.Normal;
-        Assert.Equal(3 + 12, ModuleDefinitions.PullModulesForSlots(4).Count);
+        Assert.Equal(12, ModuleDefinitions.PullModulesForSlots(4).Select(m => m.LoadPath).Distinct().Count());
+        Assert.Equal(12, ModuleDefinitions.PullModulesForSlots(4).Count);
         AppState.Instance.currentModuleDifficulty = ModulesDifficulty.Expert;
-        Assert.Equal(2 + 12, ModuleDefinitions.PullModulesForSlots(3).Count);
+        Assert.Equal(12, ModuleDefinitions.PullModulesForSlots(3).Count);
     }
 
     [Fact]
