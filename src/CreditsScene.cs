@@ -82,7 +82,7 @@ public class CreditsScene : SceneManagerBase
 
     void OpenDataPrivacyUrl(S2D_Clickable clicked)
     {
-        _privacySettingsButton.ReEnable("temp", false);
+        _privacySettingsButton.Disable("temp");
         DataPrivacy.FetchPrivacyUrl(OpenUrl, OnFailure);
     }
 

@@ -131,6 +131,7 @@ public class HTPSlide03Manual : HTPSlide
             }
             LoadFlagImages();
         }
+        www.Dispose();
     }
 
     private void LoadFlagImages()
@@ -229,6 +230,7 @@ public class HTPSlide03Manual : HTPSlide
             // A flag that fails to load is hidden rather than left blank.
             flag.gameObject.SetActive(false);
         }
+        www.Dispose();
     }
 
     private void OnDownloadManualClicked(S2D_Clickable clicked)

@@ -15,6 +15,15 @@ public abstract class ManualContent : MonoBehaviour
     ApplyTheme(NonSpawnSingletonGO<ManualThemes>.I.CurrentTheme);
   }
   
+  // Subclasses that override OnDestroy must call base.OnDestroy() to stop following the theme.
+  protected virtual void OnDestroy()
+  {
+    if (NonSpawnSingletonGO<ManualThemes>.I != null)
+    {
+      NonSpawnSingletonGO<ManualThemes>.I.E_ManualThemeChanged -= OnManualThemeChanged;
+    }
+  }
+  
   #endregion
   
   #region Events

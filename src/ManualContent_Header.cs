@@ -47,6 +47,15 @@ public class ManualContent_Header : ManualContent
     
     base.Start();
   }
+
+  protected override void OnDestroy()
+  {
+    if (NonSpawnSingletonGO<ManualThemes>.I != null)
+    {
+      NonSpawnSingletonGO<ManualThemes>.I.E_FontMultiplierChanged -= ApplyFontSize;
+    }
+    base.OnDestroy();
+  }
   #endregion
   
   #region API Methods

@@ -38,6 +38,15 @@ public class ManualContent_Paragraph : ManualContent
         base.Start();
     }
 
+    protected override void OnDestroy()
+    {
+        if (NonSpawnSingletonGO<ManualThemes>.I != null)
+        {
+            NonSpawnSingletonGO<ManualThemes>.I.E_FontMultiplierChanged -= ApplyFontSize;
+        }
+        base.OnDestroy();
+    }
+
     protected override void ApplyTheme(ManualThemeColors themeColorsToApply)
     {
         _targetLabelRef.color = themeColorsToApply.MainColor;

@@ -50,6 +50,15 @@ public class ManualContent_SimpleLabel : ManualContent
         base.Start();
     }
 
+    protected override void OnDestroy()
+    {
+        if (NonSpawnSingletonGO<ManualThemes>.I != null)
+        {
+            NonSpawnSingletonGO<ManualThemes>.I.E_FontMultiplierChanged -= ApplyFontSize;
+        }
+        base.OnDestroy();
+    }
+
     protected override void ApplyTheme(ManualThemeColors themeColorsToApply)
     {
         if (_useThemes)

@@ -10,9 +10,17 @@ public class ManualLangageVO
     public ManualLangageVO(ManualDataVO manualData)
     {
         ManualData = manualData;
-        var culture = new CultureInfo(manualData.LanguageCode);
-        // The native name is upper-cased for display.
-        LanguageNativeName = culture.NativeName.ToUpper();
+        try
+        {
+            var culture = new CultureInfo(manualData.LanguageCode);
+            // The native name is upper-cased for display.
+            LanguageNativeName = culture.NativeName.ToUpper();
+        }
+        catch (CultureNotFoundException)
+        {
+            // A code with no culture, such as "unknown", shows the code itself.
+            LanguageNativeName = manualData.LanguageCode.ToUpper();
+        }
         FlagURL = "https://manuals.example/storage/flags/" + manualData.LanguageCode + ".png";
         // Placeholder 100x50 texture that the download loads the flag image into.
         FlagTex = new Texture2D(100, 50);

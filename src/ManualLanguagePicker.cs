@@ -21,6 +21,8 @@ public class ManualLanguagePicker : LanguagePicker
 
 	protected override void Start()
 	{
+		// The languages are those of the bundled manual list for this input setup.
+		_availableLanguages = ManualVersionHelper.ManualsForCurrentPlatform(LitJson.JsonMapper.ToObject<AvailableManualsVO>((Resources.Load("manualVersion") as TextAsset).text)).Select(m => new ManualLangageVO(m)).ToList();
 		// Flag stays hidden until its download finishes or a display call finds it ready.
 		_flagImage.enabled = false;
 		foreach (var language in _availableLanguages) {
@@ -109,5 +111,6 @@ public class ManualLanguagePicker : LanguagePicker
 		} else {
 			if (Debug.isDebugBuild) Debug.LogWarning("Could not load flag texture from URL: " + language.FlagURL);
 		}
+		www.Dispose();
 	}
 }

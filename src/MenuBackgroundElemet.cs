@@ -68,9 +68,7 @@ public class MenuBackgroundElemet : MonoBehaviour {
                 myImage.color = col;
                 yield return null;
             }
-            // Both bounds are maxIntervalTime, so the wait at full alpha is always
-            // maxIntervalTime.
-            float waitAtMaxAlfa = Random.Range(maxIntervalTime, maxIntervalTime);
+            float waitAtMaxAlfa = Random.Range(minIntevalTime, maxIntervalTime);
             yield return new WaitForSeconds(waitAtMaxAlfa);
         }
     }

@@ -40,6 +40,9 @@ public class MenuElementDecipher : LabelTranslator
             return;
         }
 
+        // A reveal still running for an earlier text stops here, so only one reveal drives the label.
+        StopAllCoroutines();
+
         // These start values are read back by the tween coroutines, so they must be set before
         // those start.
         _label.fontMaterial.SetFloat(ShaderUtilities.ID_OutlineSoftness, startingSoftness);
@@ -142,7 +145,7 @@ public class MenuElementDecipher : LabelTranslator
         }
 
         // Input that is a single whole tag falls back to the label's current text.
-        if (textValue[0] == '<' && textValue[textValue.Length - 1] == '>')
+        if (textValue[0] == '<' && textValue.IndexOf('>') == textValue.Length - 1)
         {
             Debug.LogWarning("Tag provided as input: " + textValue + " | reverting to placeholder");
             textValue = _label.text;

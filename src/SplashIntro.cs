@@ -128,6 +128,8 @@ public class SplashIntro : MonoBehaviour
 		// A skip has already started the fade or the load, so the natural end must not start a
 		// second one.
 		if (_videoSkipped) return;
+		// Stops the skip checker, so a key pressed during the fade starts no second fade.
+		StopAllCoroutines();
 		_isWaitingForError = false;
 		if (Debug.isDebugBuild) Debug.Log("Video end reached");
 

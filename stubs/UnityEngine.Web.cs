@@ -141,7 +141,7 @@ namespace UnityEngine.Networking
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         private readonly WebCall _call;
 
@@ -166,6 +166,10 @@ namespace UnityEngine
         public void LoadImageIntoTexture(Texture2D texture)
         {
             _call.Wait();
+        }
+
+        public void Dispose()
+        {
         }
 
         // Form encoding: a space becomes '+', other reserved characters %XX (UTF-8).

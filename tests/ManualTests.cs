@@ -172,6 +172,21 @@ public class ManualTests
         Assert.Equal(0, PersistentData.GetInt("manualTheme", -1));
     }
 
+    // A page that is gone no longer hears the theme and font size.
+    [Fact]
+    public void ContentListenersOfADestroyedPageAreLeftOutOfThemeAndFontSizeChanges()
+    {
+        ExpertManualScene.CurrentManualVersion = ManualVersion.SingleInput;
+        OpenManual();
+        Tap(Field<S2D_Button>("_introButton"));
+        Object.Destroy(Shown().gameObject);
+        Host.Step();
+        ManualThemes themes = Object.FindObjectOfType<ManualThemes>();
+        Tap(Host.Get<S2D_Button>(themes, "_fontSizeUpButton"));
+        Tap(Host.Get<S2D_Button>(themes, "_nextThemeButton"));
+        Assert.Empty(Host.Errors);
+    }
+
     [Fact]
     public void FontSizeStepsStayWithinTheLimitsOfTheScreen()
     {
@@ -281,6 +296,23 @@ public class ManualTests
             Tap(Host.Get<S2D_Button>(slide, "_downloadManualButton"));
             Assert.Equal(new[] { "https://manuals.example/pl-2.pdf" }, Host.OpenedUrls);
         }
+    }
+
+    // The manual language picker offers the bundled manuals' languages, starting on the system's.
+    [Fact]
+    public void TheManualLanguagePickerShowsTheBundledManualsLanguages()
+    {
+        AppModel.Instance.SetInputSourceCount(1);
+        Host.RegisterScene("picker", 0, new[] { typeof(ManualLanguagePicker) });
+        Host.Start("picker");
+        Host.Step();
+        ManualLanguagePicker picker = Object.FindObjectOfType<ManualLanguagePicker>();
+        TextMeshProUGUI name = Host.Get<TextMeshProUGUI>(picker, "_languageNameLabel");
+        Assert.Equal("ENGLISH", name.text);
+        picker.LanguageUp();
+        Host.Run(0.1f);
+        Assert.Equal("DEUTSCH", name.text);
+        Assert.Empty(Host.Errors);
     }
 
     [Fact]

@@ -121,6 +121,26 @@ public class SoundAndLabelTests
         Assert.Empty(Host.Errors);
     }
 
+    // A text wholly inside a style tag scrambles only its letters, whatever the label held before.
+    [Fact]
+    public void ADecipherRevealOfATaggedTextScramblesOnlyItsLetters()
+    {
+        Host.RegisterScene("label", 0, new[] { typeof(MenuElementDecipher) }, () =>
+            Host.Set(Object.FindObjectOfType<MenuElementDecipher>(), "mode", TranslateMode.WaitForCall));
+        Host.Start("label");
+        MenuElementDecipher decipher = Object.FindObjectOfType<MenuElementDecipher>();
+        TextMeshProUGUI label = decipher.GetComponentInChildren<TextMeshProUGUI>();
+        label.text = "Continue game";
+        decipher.ApplyCustomText("<b>Go</b>");
+        for (int frame = 0; frame < 90; frame++)
+        {
+            Assert.Matches("^<b>[a-zA-Z]{2}</b>$", label.text);
+            Host.Step();
+        }
+        Assert.Equal("<b>Go</b>", label.text);
+        Assert.Empty(Host.Errors);
+    }
+
     [Fact]
     public void ScreenAdaptersFollowTheResolutionAndAutoSizedTextsShareTheSmallestSize()
     {
