@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
+using FenteTor.UI;
 
 public class CustomGameOptionArrow : MonoBehaviour {
 
@@ -10,12 +11,13 @@ public class CustomGameOptionArrow : MonoBehaviour {
 	{
 		if (myDirection == ArrowDirection.North)
 		{
-			// SendMessage passes no argument, so the picker's handlers receive a null clicked
-			// value; only North and South have an effect.
-			myPicker.SendMessage("OptionUp");
+			// The picker's handlers take the clicked arrow, which they do not use; SendMessage
+			// reaches them only with a value, so one of the picker's own arrows is passed. Only
+			// North and South have an effect.
+			myPicker.SendMessage("OptionUp", myPicker.GetComponentInChildren<S2D_Clickable>());
 		} else if (myDirection == ArrowDirection.South)
 		{
-			myPicker.SendMessage("OptionDown");
+			myPicker.SendMessage("OptionDown", myPicker.GetComponentInChildren<S2D_Clickable>());
 		}
 	}
 }

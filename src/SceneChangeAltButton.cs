@@ -8,10 +8,11 @@ public class SceneChangeAltButton : SceneChangeButton {
     bool _goToPCSceneOnPRO = true;
 
     /// <summary>
-    /// Loads sceneToGoToName, the same scene as the base class.
+    /// Loads sceneToGoToOnPCName on PC when _goToPCSceneOnPRO is set, else sceneToGoToName as the
+    /// base class does.
     /// </summary>
     public override void ActionTriggered()
     {
-        LevelManager.Instance.LoadLevel(sceneToGoToName);
+        LevelManager.Instance.LoadLevel(_goToPCSceneOnPRO && Platform.IsStandalone ? sceneToGoToOnPCName : sceneToGoToName);
     }
 }
