@@ -22,7 +22,8 @@ public class ManualLanguagePicker : LanguagePicker
 	protected override void Start()
 	{
 		// The languages are those of the bundled manual list for this input setup.
-		_availableLanguages = ManualVersionHelper.ManualsForCurrentPlatform(LitJson.JsonMapper.ToObject<AvailableManualsVO>((Resources.Load("manualVersion") as TextAsset).text)).Select(m => new ManualLangageVO(m)).ToList();
+		var manuals = LitJson.JsonMapper.ToObject<AvailableManualsVO>((Resources.Load("manualVersion") as TextAsset).text);
+		_availableLanguages = ManualVersionHelper.ManualsForCurrentPlatform(manuals).Select(m => new ManualLangageVO(m)).ToList();
 		// Flag stays hidden until its download finishes or a display call finds it ready.
 		_flagImage.enabled = false;
 		foreach (var language in _availableLanguages) {
