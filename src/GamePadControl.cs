@@ -17,7 +17,7 @@ public class GamePadControl : InputController {
 	
 	public GamePadControl(InputDevice inputDevice) {
 		_device = inputDevice;
-		_bindings = GameButtonBindings.GetDefaultGamePadBindings(inputDevice);
+		_bindings = inputDevice == null ? new List<ControllerBinding>() : GameButtonBindings.GetDefaultGamePadBindings(inputDevice);
 	}
 
 	public override bool GetButtonHeld(GameButton gameButton) {
@@ -108,10 +108,7 @@ public class GamePadControl : InputController {
 		return _device.AnyButtonWasPressed;
 	}
 
-	/// <summary>
-	/// Unlike the other members, this getter has no null check on the device.
-	/// </summary>
 	public bool AnyButtonReleased {
-		get { return _device.AnyButtonWasReleased; }
+		get { return _device != null && _device.AnyButtonWasReleased; }
 	}
 }

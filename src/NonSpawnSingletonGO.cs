@@ -33,7 +33,8 @@ public class NonSpawnSingletonGO<T> : MonoBehaviour where T : Component
 
 	protected void Awake()
 	{
-		if (_instance == null)
+		// The getter may already have found this object before its Awake.
+		if (_instance == null || _instance == this)
 		{
 			_instance = this as T;
 

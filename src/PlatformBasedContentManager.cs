@@ -10,11 +10,11 @@ public class PlatformBasedContentManager : MonoBehaviour
     {
         foreach (var toSwitch in switchOffOnAppleTV)
         {
-            toSwitch.SetActive(true);
+            toSwitch.SetActive(Platform.Current != PlatformType.AppleTV);
         }
         foreach (var toSwitch in switchOnOnAppleTV)
         {
-            toSwitch.SetActive(false);
+            toSwitch.SetActive(Platform.Current == PlatformType.AppleTV);
         }
     }    
 }

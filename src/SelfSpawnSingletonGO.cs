@@ -20,7 +20,7 @@ public class SelfSpawnSingletonGO<T> : MonoBehaviour where T : Component
 	{
 		get
 		{
-			// Returns null after the live instance was destroyed, so no new one is spawned during
+			// Returns null once the application is quitting, so no new one is spawned during
 			// teardown.
 			if (_applicationIsQuitting)
 			{
@@ -52,7 +52,8 @@ public class SelfSpawnSingletonGO<T> : MonoBehaviour where T : Component
 
 	protected void Awake()
 	{
-		if (_instance == null)
+		// The getter may already have found this object before its Awake.
+		if (_instance == null || _instance == this)
 		{
 			_instance = this as T;
 
@@ -93,7 +94,7 @@ public class SelfSpawnSingletonGO<T> : MonoBehaviour where T : Component
         }
 	}
 	
-	void OnDestroy() 
+	void OnApplicationQuit() 
 	{
 		if (_instance == this) 
 		{

@@ -31,6 +31,8 @@ public class SoftwareCursor : NonSpawnSingletonGO<SoftwareCursor>
 
     private void OnDestroy()
     {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+
         if (SelfSpawnSingletonGO<FenteTor.UI.MenuNavigation>.I == null) return;
 
         SelfSpawnSingletonGO<FenteTor.UI.MenuNavigation>.I.E_NavigationModeChanged -= OnNavigationModeChanged;

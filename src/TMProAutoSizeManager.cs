@@ -114,7 +114,7 @@ public class TMProAutoSizeManager : MonoBehaviour
 			// 300 is the ceiling; sizes above it never lead.
 			int smallestSize = 300;
 
-			foreach (var element in groupToCheck.elementsToTrack)
+			foreach (var element in groupToCheck.elementsToTrack.ToList())
 			{
 				if (element == null)
 				{

@@ -33,10 +33,10 @@ public class iPhoneX_CanvasScaler : MonoBehaviour
 		// Subscribes before applying once, so a resolution change during enable is still picked
 		// up.
 		ScreenResolutonChecker.Instance.E_ResolutionChanged += AdjustCanvasMode;
-		AdjustCanvasMode(ScreenResolutonChecker.Instance.CurrentResolution);
-        // Cleared after the first adjust; until OnDisable sets it, later resolution events are
+        // Cleared before the first adjust; until OnDisable sets it, resolution events are
         // applied.
         _wasDestroyed = false;
+		AdjustCanvasMode(ScreenResolutonChecker.Instance.CurrentResolution);
 	}
 
 	private void OnDisable()

@@ -199,6 +199,33 @@ public class InputTests
         Assert.Equal(new Color(0.7f, 0.7f, 0.7f, 1f), body.color);
     }
 
+    // Enabled again, a button loses the disabled tint; switched off during its action delay, it still
+    // answers the next tap.
+    [Fact]
+    public void AButtonDropsItsDisabledTintAndAnswersAgainAfterBeingSwitchedOffInItsDelay()
+    {
+        S2D_Button button = null;
+        StartTouchScene(() =>
+        {
+            button = PlaceButton("Button", Vector3.zero);
+            button.gameObject.AddComponent<Image>();
+            button.gameObject.AddComponent<S2D_BVB_SpriteSwap_Image>();
+        });
+        int triggered = 0;
+        button.E_ActionTriggered += c => triggered++;
+
+        button.Disable("test");
+        button.ReEnable("test");
+        Assert.Equal(Color.white, button.GetComponent<Image>().color);
+
+        Host.Tap(button.gameObject);
+        button.gameObject.SetActive(false);
+        button.gameObject.SetActive(true);
+        Host.Tap(button.gameObject);
+        Host.Run(0.5f);
+        Assert.Equal(1, triggered);
+    }
+
     [Fact]
     public void ATapSwitchesTheToggleAndItsSprite()
     {
@@ -266,17 +293,30 @@ public class InputTests
         Host.TouchEnd();
         Host.Run(5f);
         Assert.InRange(content.anchoredPosition.y, 200f, 501f);
+
+        // In a paused game the flick past the top still slows and springs back.
+        Time.timeScale = 0f;
+        scroll.SetCurrentScrollValue(0f);
+        Host.TouchBegin(start);
+        Host.Step(2);
+        Host.TouchMove(start + new Vector2(0f, -108f));
+        Host.Step(2);
+        Host.TouchEnd();
+        Host.Run(5f);
+        Assert.InRange(content.anchoredPosition.y, -0.5f, 0.5f);
     }
 
     [Fact]
     public void HidingAButtonFadesAndShrinksItOverTheClockAndShowingBringsItBack()
     {
-        S2D_Button button = null;
+        S2D_Button button = null, simple = null;
         StartTouchScene(() =>
         {
             button = PlaceButton("Button", Vector3.zero);
             button.gameObject.AddComponent<S2D_SHB_FadeInOut>();
             button.gameObject.AddComponent<S2D_SHB_ScalePunchTween>();
+            simple = PlaceButton("Simple", new Vector3(2f, 0f, 0f));
+            simple.gameObject.AddComponent<S2D_SHB_Simple>();
         });
         CanvasGroup group = button.GetComponent<CanvasGroup>();
 
@@ -296,5 +336,47 @@ public class InputTests
         Host.Run(0.6f);
         Assert.Equal(1f, group.alpha);
         Assert.Equal(1f, button.transform.localScale.x, 3);
+        Assert.True(group.interactable && group.blocksRaycasts);
+
+        // Shown again halfway through hiding, it stays shown; a hide after two delayed shows holds.
+        button.Hide();
+        Host.Run(0.15f);
+        button.Show();
+        Host.Run(0.6f);
+        Assert.True(button.gameObject.activeSelf);
+        Assert.Equal(1f, button.transform.localScale.x, 3);
+        simple.Show(0.5f);
+        simple.Show(0.5f);
+        simple.Hide();
+        Host.Run(1f);
+        Assert.False(simple.gameObject.activeSelf);
+    }
+
+    // The pointer sent off screen says so; a controller with no pad reports no input; singletons read
+    // before their Awake still set themselves up, and one that lived with its scene comes back after it.
+    [Fact]
+    public void AnOffScreenPointerSaysSoAPadlessControllerIsQuietAndSingletonsStandUp()
+    {
+        bool? offScreen = null;
+        VirtualPointer.I.E_PointerMoved += (position, toOffScreen) => offScreen = toOffScreen;
+        VirtualPointer.I.MoveOffScreen();
+        Assert.True(offScreen);
+
+        GamePadControl padless = new GamePadControl(null);
+        Assert.False(padless.GetButtonDown(GameButton.Activate));
+        Assert.Equal(Vector2.zero, padless.GetMovement());
+
+        Host.RegisterScene("first", 0, new[] { typeof(SoftwareCursor), typeof(DevicesManager) }, () =>
+        {
+            Assert.NotNull(SoftwareCursor.I);
+            Host.Set(Object.FindObjectOfType<DevicesManager>(), "_isDontDestroyOnLoad", false);
+        });
+        Host.RegisterScene("second", 1);
+        Host.Start("first");
+        Host.Step();
+        UnityEngine.SceneManagement.SceneManager.LoadScene("second");
+        Host.Step();
+        Assert.NotNull(Object.FindObjectOfType<SoftwareCursor>());
+        Assert.NotNull(DevicesManager.I);
     }
 }

@@ -94,6 +94,42 @@ public class SoundAndLabelTests
         Assert.False(manager.sfxChannels[1].mute);
     }
 
+    // A change of track keeps its silence; a second fade down gives way to the fade back up; a channel
+    // fading out and then given another clip plays that clip on.
+    [Fact]
+    public void MusicKeepsItsSilenceAndFadesBackUpAndAFadedChannelPlaysItsNextClip()
+    {
+        Host.Start(GameScenes.Intro);
+        Host.Step();
+        Music music = Music.Player;
+        AudioSource source = music.GetComponent<AudioSource>();
+        music.PlayMusic(new S2D_AudioClip(Host.Clip("first", 60f)));
+        float full = source.volume;
+        music.PlayMusic(new S2D_AudioClip(Host.Clip("second", 60f)), new MusicFadingOptions(0.5f, 1f, 0f));
+        Host.Run(1f);
+        Assert.False(source.isPlaying);
+        Host.Run(1f);
+        Assert.True(source.isPlaying);
+
+        music.TemporarilyFadeMusicDown(0.3f, 1f);
+        Host.Run(0.2f);
+        music.TemporarilyFadeMusicDown(0.1f, 1f);
+        music.FadeMusicBackUp(0.5f);
+        Host.Run(0.6f);
+        Assert.Equal(full, source.volume, 3);
+
+        AudioClip alarm = Host.Clip("alarm", 10f), tick = Host.Clip("tick", 10f);
+        int channel = SFX.Player.PlaySingleSFX(alarm, null);
+        SFX.Player.StopSFX(channel, true, 1f);
+        Host.Run(0.3f);
+        SFX.Player.StopSFX(channel);
+        Assert.Equal(channel, SFX.Player.PlaySingleSFX(tick, null));
+        Host.Run(1f);
+        AudioSource channelSource = SFX.Player.GetComponents<AudioSource>()[channel];
+        Assert.True(channelSource.isPlaying);
+        Assert.Equal(1f, channelSource.volume);
+    }
+
     // The language picked in the settings shows in the next scene's labels: the loading text deciphers into it.
     [Fact]
     public void ALabelShowsItsTermInThePickedLanguageAndTheDecipherRevealEndsWithIt()
@@ -166,5 +202,22 @@ public class SoundAndLabelTests
         Host.Run(2.1f);
         Assert.Equal(Vector2.zero, canvas.offsetMin);
         Assert.Equal(1920f, vignette.sizeDelta.x);
+
+        // Switched off while the screen changes, the canvas takes the new insets when switched on again.
+        canvas.gameObject.SetActive(false);
+        Host.SetScreen(2436, 1125);
+        Host.Run(2.1f);
+        canvas.gameObject.SetActive(true);
+        Assert.Equal(new Vector2(124f, 0f), canvas.offsetMin);
+
+        // A text moved to another group and then destroyed leaves its old group, which still resizes.
+        TMProAutoSizeElement moved = Object.FindObjectOfType<TMProAutoSizeElement>();
+        moved.fontAutoSizeGroup = "2";
+        Object.Destroy(moved.gameObject);
+        Host.Step();
+        TextMeshProUGUI late = new GameObject("Late", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+        late.fontSize = 20f;
+        late.gameObject.AddComponent<TMProAutoSizeElement>();
+        Assert.All(Object.FindObjectsOfType<TextMeshProUGUI>(), t => Assert.Equal(20f, t.fontSizeMax));
     }
 }

@@ -337,7 +337,7 @@ namespace FenteTor.Audio
 
         /// <summary>
         /// Gradually fades music down - to some volume (as percentage of max volume).
-        /// Subsequent calls of this method will not be accepted if previous one is still in operation. 
+        /// A call while a previous one is still in operation replaces it. 
         /// </summary>
         /// <param name="targetVolume">Target volume percentage.</param>
         /// <param name="fadeTime">Fade time in seconds.</param>
@@ -360,6 +360,12 @@ namespace FenteTor.Audio
 					Debug.Log("Stopped fading up to fade down");
 				}
 			}
+
+			// A down-fade still running is replaced, so only one lowers the multiplier.
+			if(_tempDownFader != null)
+			{
+				StopCoroutine(_tempDownFader);
+			}
 			
 			_tempDownFader = CoR_TempFadeMusicDown(targetVolume, fadeTime);
 			StartCoroutine(_tempDownFader);
@@ -369,7 +375,7 @@ namespace FenteTor.Audio
 
         /// <summary>
         /// Fades music back up to its maximum volume after it was faded down via TemporaryFadeMusicDown.
-        /// Subsequent calls will not be accepted if previous one is still in operation. 
+        /// A call while a previous one is still in operation replaces it. 
         /// </summary>
         /// <param name="fadeTime">Fade time in seconds.</param>
 		public void FadeMusicBackUp(float fadeTime = 0.75f)
@@ -384,6 +390,11 @@ namespace FenteTor.Audio
 				{
 					Debug.Log("Stoped fading down to fade up");
 				}
+			}
+
+			if(_tempUpFader != null)
+			{
+				StopCoroutine(_tempUpFader);
 			}
 
 			_tempUpFader = CoR_FadeMusicBack(fadeTime);
@@ -446,7 +457,7 @@ namespace FenteTor.Audio
 			_mainMusicSource.Stop();
 			_currentClip = _currentTargetClip;
 			_mainMusicSource.clip = _currentClip.Clip;
-			_mainMusicSource.Play((ulong)fadingOptions.SilenceTime);
+			_mainMusicSource.PlayDelayed(fadingOptions.SilenceTime);
 			yield return new WaitForSecondsRealtime(fadingOptions.SilenceTime);
 
 
@@ -524,7 +535,7 @@ namespace FenteTor.Audio
 
         /// <summary>
         /// This method should be invoked only after TemporarilyFadeMusicDown was called.
-        /// Overlapping calls will not be accepted while the coroutine is in progress.
+        /// An overlapping call replaces the coroutine in progress.
         /// </summary>
         /// <returns> Coroutine.</returns>
         /// <param name="fadeTime">Fade time.</param>

@@ -136,7 +136,7 @@ namespace FenteTor.Audio
                     }
 
                 }
-                else if (_lastCameraPosition != _currentCameraTransform.position || Mathf.Abs(ListenerCamera.orthographicSize - _lastCamerOrtoSize) > 0.2f)
+                else if (ListenerCamera.orthographic && (_lastCameraPosition != _currentCameraTransform.position || Mathf.Abs(ListenerCamera.orthographicSize - _lastCamerOrtoSize) > 0.2f))
                 {
                     RecalculateValues();
                 }
@@ -430,11 +430,13 @@ namespace FenteTor.Audio
             // Volume falls by 1 / fadeOutTime per real second, regardless of the starting volume.
             // For example, with 0.5 s a volume of 1 fades in about 0.5 s and a volume of 0.5 in
             // about 0.25 s. unscaledDeltaTime keeps the fade going while the game is paused with
-            // timeScale 0.
+            // timeScale 0. The fade ends as soon as the channel is given another clip.
+            AudioClip fadedClip = _channels[channelIndex].Audio_Source.clip;
             while(_channels[channelIndex].Audio_Source.volume > 0.05)
             {
                 _channels[channelIndex].Audio_Source.volume -= (1 / fadeOutTime) * Time.unscaledDeltaTime;
                 yield return null;
+                if(_channels[channelIndex].Audio_Source.clip != fadedClip) yield break;
             }
 
             // The volume is left near 0.05, but every Play method sets volume again before

@@ -21,6 +21,9 @@ namespace FenteTor.GameInput {
 		
 		#region PROTECTED
 		protected override void Init() {
+			// Skips editor-time calls (for example, from Reset) so that no input listener is
+			// spawned outside play mode.
+			if (!Application.isPlaying) { return; }
 			_buttonListeners = GetComponents<IGameButtonsListener>();
 			// The triggerer subscribes only when the GameObject has listeners, so one without
 			// listeners never receives input.

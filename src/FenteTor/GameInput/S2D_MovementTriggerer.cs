@@ -43,6 +43,10 @@ namespace FenteTor.GameInput
 		/// </summary>
 		protected override void Init()
 		{
+			// Skips editor-time calls (for example, from Reset) so that no input listener is
+			// spawned outside play mode.
+			if(!Application.isPlaying) { return; }
+
 			// Subscribes only when listeners exist, so a triggerer with no listeners never
 			// receives input.
 			_listeners = GetComponents<IMovementListener>();

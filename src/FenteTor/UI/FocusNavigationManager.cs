@@ -82,6 +82,7 @@ namespace FenteTor.UI
         }
         if(_bounceCoroutine != null) {
           StopCoroutine(_bounceCoroutine);
+          _bounceCoroutine = null;
         }
       }
     }
@@ -200,6 +201,7 @@ namespace FenteTor.UI
         _currentFocus = target;
         if(_bounceCoroutine != null) {
           StopCoroutine(_bounceCoroutine);
+          _bounceCoroutine = null;
         }
         SelfSpawnSingletonGO<VirtualPointer>.I.MoveTo(_currentFocus.MyTransform.position);
       }
@@ -323,7 +325,7 @@ namespace FenteTor.UI
       }
       _viableFocusablesCount = _viableFocusTargets.Count;
       if(SelfSpawnSingletonGO<MenuNavigation>.I.LoggingEnabled && _viableFocusTargets.Count < _allFocusableElements.Count) {
-        Debug.Log("[FocusNavigationManager] Removed focusables count: " + (_viableFocusTargets.Count - _allFocusableElements.Count) + " | LeftCount: " + _viableFocusTargets.Count);
+        Debug.Log("[FocusNavigationManager] Removed focusables count: " + (_allFocusableElements.Count - _viableFocusTargets.Count) + " | LeftCount: " + _viableFocusTargets.Count);
       }
     }
     #endregion
@@ -350,13 +352,15 @@ namespace FenteTor.UI
       if(target != null) {
         if(_bounceCoroutine != null) {
           StopCoroutine(_bounceCoroutine);
+          _bounceCoroutine = null;
         }
         SelfSpawnSingletonGO<VirtualPointer>.I.MoveTo(target.MyTransform.position);
         if(SelfSpawnSingletonGO<MenuNavigation>.I.LoggingEnabled) {
           Debug.Log("Moving focus to: " + target.gameObject.name);
         }
         _currentFocus = target;
-      } else {
+      } else if(_bounceCoroutine == null) {
+        // A bounce already under way brings the pointer back itself.
         _bounceCoroutine = CoR_BounceFocus();
         StartCoroutine(_bounceCoroutine);
       }

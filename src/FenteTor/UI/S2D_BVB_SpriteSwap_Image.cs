@@ -33,6 +33,8 @@ namespace FenteTor.UI
         [SerializeField]
         private Color _disabledColor = new Color(.7f, .7f, .7f, 1f);
 
+        private Color _enabledColor;
+
         /// <summary>
         /// The Image lookup runs before base.Init so the body renderer is set before any state can
         /// be applied.
@@ -47,6 +49,10 @@ namespace FenteTor.UI
             if (_bodyRenderer == null)
             {
                 Debug.LogError($"No Image component found on this Transform or its children", gameObject);
+            }
+            else
+            {
+                _enabledColor = _bodyRenderer.color;
             }
 
             base.Init();
@@ -69,6 +75,12 @@ namespace FenteTor.UI
 
             CheckInitialized();
 
+            // Leaving the disabled state takes the disabled tint off again.
+            if (currentState != S2D_ButtonVisualState.Disabled && _bodyRenderer.color == _disabledColor)
+            {
+                _bodyRenderer.color = _enabledColor;
+            }
+
             switch (currentState)
             {
                 case S2D_ButtonVisualState.Normal:
@@ -89,8 +101,7 @@ namespace FenteTor.UI
                             _bodyRenderer.sprite = _normalSprite;
                         }
 
-                        // Once applied, the disabled tint is not reset by any other state here, so
-                        // the Image keeps this color after re-enabling.
+                        // Any other state puts the Image's own color back.
                         _bodyRenderer.color = _disabledColor;
                     }
                     break;

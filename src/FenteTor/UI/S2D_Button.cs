@@ -82,6 +82,18 @@ namespace FenteTor.UI
         }
 
 
+        /// <summary>
+        /// Deactivation stops CoR_ActionDelay, so the button is made clickable again here.
+        /// </summary>
+        void OnDisable()
+        {
+            if (!_actionDelayInEffect) return;
+
+            _actionDelayInEffect = false;
+            if (_collider != null) _collider.enabled = true;
+        }
+
+
         #endregion
 
 

@@ -101,6 +101,8 @@ namespace FenteTor.UI
             {
                 // Forcing clears all reasons, including those set by other callers.
                 _disabledReasons.Clear();
+
+                _isEnabled = true;
             }
             else if (_disabledReasons.Contains(disableReson) == true)
             {

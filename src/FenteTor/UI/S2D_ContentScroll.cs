@@ -279,8 +279,8 @@ namespace FenteTor.UI
         }
 
         /// <summary>
-        /// With allowOffBounds true the stored value is not updated, so the last stored scroll
-        /// value is reapplied rather than the argument.
+        /// With allowOffBounds true the value is applied unclamped, so the content may sit past
+        /// its edges.
         /// </summary>
         public void SetCurrentScrollValue(float scrollValue, bool allowOffBounds = false)
         {
@@ -291,10 +291,10 @@ namespace FenteTor.UI
 
             if (!allowOffBounds)
             {
-                _currentScrollValue = Mathf.Clamp01(scrollValue);
+                scrollValue = Mathf.Clamp01(scrollValue);
             }
 
-            SetCurrentAnchoredPosition(ScrollValueToAnchoredPosition(_currentScrollValue), true);
+            SetCurrentAnchoredPosition(ScrollValueToAnchoredPosition(scrollValue), true, allowOffBounds);
         }
 
         /// <summary>

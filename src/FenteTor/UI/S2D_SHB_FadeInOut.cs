@@ -15,10 +15,10 @@ namespace FenteTor.UI
 			base.Init();
 			
 			_canvasGroup = GetComponent<CanvasGroup>();
-			// Input is off from Init onward; neither the fade in nor the fade out changes these
-			// flags.
-			_canvasGroup.blocksRaycasts = false;
-			_canvasGroup.interactable = false;
+			// Input follows visibility: on from the start of a fade in, off from the start of a
+			// fade out.
+			_canvasGroup.blocksRaycasts = _isVisible;
+			_canvasGroup.interactable = _isVisible;
 		}
 		
 		public override float TimeToShow
@@ -73,6 +73,8 @@ namespace FenteTor.UI
 		private IEnumerator CoR_Show(float delay, float duration)
 		{
 			_isVisible = true;
+			_canvasGroup.blocksRaycasts = true;
+			_canvasGroup.interactable = true;
 			
 			yield return new WaitForSecondsRealtime(delay);
 		
@@ -114,6 +116,8 @@ namespace FenteTor.UI
 		private IEnumerator CoR_Hide(float delay, float duration, bool deactivateOnEnd)
 		{
 			_isVisible = false;
+			_canvasGroup.blocksRaycasts = false;
+			_canvasGroup.interactable = false;
 			
 			yield return new WaitForSecondsRealtime(delay);
 
@@ -138,6 +142,8 @@ namespace FenteTor.UI
 			StopAllCoroutines();
 			// Unlike the other behaviours, the object stays active here; only alpha becomes 0.
 			_canvasGroup.alpha = 0;
+			_canvasGroup.blocksRaycasts = false;
+			_canvasGroup.interactable = false;
 			_isVisible = false;
 		}
 	}

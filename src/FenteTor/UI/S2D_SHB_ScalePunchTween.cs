@@ -70,6 +70,8 @@ namespace FenteTor.UI
 			}
 			
 			_isVisible = true;
+			// A hide tween still running would deactivate the object at its end.
+			DOTween.Kill(_bodyTransform);
 
 			if (useCustomDuration)
 			{
@@ -98,6 +100,7 @@ namespace FenteTor.UI
 
 			// Cleared before the tween so a repeated Hide does not start a second shrink.
 			_isVisible = false;
+			DOTween.Kill(_bodyTransform);
 
 			if (useCustomDuration)
 			{

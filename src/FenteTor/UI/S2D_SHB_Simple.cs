@@ -34,6 +34,12 @@ namespace FenteTor.UI
 			{
 				CoroutineRuner.I.StopRunningCoroutine(_hidingCoroutine);
 			}
+
+			// An earlier delayed show is replaced, so Hide can still stop the one that runs.
+			if (_showingCoroutine != null)
+			{
+				CoroutineRuner.I.StopRunningCoroutine(_showingCoroutine);
+			}
 			
 			// Delays of 0.01 seconds or less are treated as none.
 			if (delay > .01f)
@@ -54,6 +60,11 @@ namespace FenteTor.UI
 			if (_showingCoroutine != null)
 			{
 				CoroutineRuner.I.StopRunningCoroutine(_showingCoroutine);
+			}
+
+			if (_hidingCoroutine != null)
+			{
+				CoroutineRuner.I.StopRunningCoroutine(_hidingCoroutine);
 			}
 			
 			if (delay > .01f)

@@ -174,11 +174,11 @@ namespace FenteTor.UI
                     _scrollVelocityOnTouchUp = Mathf.SmoothStep(_scrollVelocityOnTouchUp, 0f, _inertiaTFactor);
                     // The factor reaches 1 after _inertiaTime seconds, when inertia ends; outside
                     // the bounds the extra dampening ends it sooner.
-                    _inertiaTFactor += (1f / _inertiaTime) * Time.deltaTime;
+                    _inertiaTFactor += (1f / _inertiaTime) * Time.unscaledDeltaTime;
 
                     if (_mainScroller.CurrentAnchorPosition > _mainScroller.MaxY || _mainScroller.CurrentAnchorPosition < 0f)
                     {
-                        _inertiaTFactor += _offBoundsDampeningForce * Time.deltaTime;
+                        _inertiaTFactor += _offBoundsDampeningForce * Time.unscaledDeltaTime;
                     }
                 }
                 else
@@ -192,11 +192,11 @@ namespace FenteTor.UI
             {
                 // Once released past an edge, the content springs back over about one second, at
                 // most 1000 units per second.
-                _mainScroller.SetCurrentAnchoredPosition(Mathf.SmoothDamp(_mainScroller.CurrentAnchorPosition, _mainScroller.MaxY, ref _refSpeed, 1f, 1000f, Time.deltaTime), true, true);
+                _mainScroller.SetCurrentAnchoredPosition(Mathf.SmoothDamp(_mainScroller.CurrentAnchorPosition, _mainScroller.MaxY, ref _refSpeed, 1f, 1000f, Time.unscaledDeltaTime), true, true);
             }
             else if (!_isTouched && 0f - _mainScroller.CurrentAnchorPosition > .5f)
             {
-                _mainScroller.SetCurrentAnchoredPosition(Mathf.SmoothDamp(_mainScroller.CurrentAnchorPosition, 0f, ref _refSpeed, 1f, 1000f, Time.deltaTime), true, true);
+                _mainScroller.SetCurrentAnchoredPosition(Mathf.SmoothDamp(_mainScroller.CurrentAnchorPosition, 0f, ref _refSpeed, 1f, 1000f, Time.unscaledDeltaTime), true, true);
             }
         }
 

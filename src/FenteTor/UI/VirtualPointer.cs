@@ -101,7 +101,7 @@ namespace FenteTor.UI
             // end.
             _worldPosition = new Vector2(0, -2000); 
 
-            if (E_PointerMoved != null) E_PointerMoved.Invoke(_worldPosition, false);
+            if (E_PointerMoved != null) E_PointerMoved.Invoke(_worldPosition, true);
         }
 
 
