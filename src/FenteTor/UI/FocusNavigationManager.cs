@@ -421,7 +421,8 @@ namespace FenteTor.UI
       // gathered, and the nearest one is taken later.
       for(int i = 0; i < _currentUsedAngles.Length; i++) {
         foreach(FocusableElement element in _viableFocusTargets) {
-          if(element == null) { continue; }
+          // The current focus lies at the starting point, so it is no target for a gesture.
+          if(element == null || element == _currentFocus) { continue; }
           // Vector2.Angle ignores z and always returns 0 to 180 degrees. An element at exactly the
           // starting point gives a zero vector, and its angle is 0.
           float angle = Vector2.Angle(element.MyTransform.position - staringPoint, gestureDirection);
