@@ -74,8 +74,8 @@ public class CountDownTimer : MonoBehaviour {
 		}
 		
 		digitsOriginalColor = digitPlaceholders[0].color;
-		// -1 is Unity's SleepTimeout.NeverSleep, so the screen stays on while the bomb runs.
-		Screen.sleepTimeout = -1;
+		// The screen stays on while the bomb runs.
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 	}
 	
 	public void SetUpTimer (int timeTillBoom) {
