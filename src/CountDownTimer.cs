@@ -304,6 +304,6 @@ public class CountDownTimer : MonoBehaviour {
 		audioSource.PlayOneShot(finalBeepsSound);
 		// Pitch rises by 1/BeepsStartAtSeconds each beep. With 30, it reaches +1 by zero. A value
 		// of 0 would divide by zero.
-		audioSource.pitch += 1f/(float)BeepsStartAtSeconds;
+		audioSource.pitch += 1f/BeepsStartAtSeconds;
 	}
 }

@@ -38,7 +38,7 @@ public class Type8Hider : MonoBehaviour
             // 4 of 8. Gaps past 0.45 clamp to the last frame.
             float distance = (currentDistance - startingDistance) / (fullOpenDistance - startingDistance);
             distance = Mathf.Round(distance * 100f) / 100f;
-            currentFrame = Mathf.FloorToInt(distance * (float)animationFrames.Length);
+            currentFrame = Mathf.FloorToInt(distance * animationFrames.Length);
             if (currentFrame >= animationFrames.Length){
                 currentFrame = animationFrames.Length - 1;
                 }
