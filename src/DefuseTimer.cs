@@ -19,8 +19,7 @@ public class DefuseTimer : MonoBehaviour
     public void StopTimerAndRecordScore()
     {
         // Example: cover removed at 12.5 s and stopped at 95.0 s records 82.5 s.
-        float t = Time.timeSinceLevelLoad - coverRemoveTime;
-        AppState.Instance.lastDefuseTime = t;
+        AppState.Instance.lastDefuseTime = Time.timeSinceLevelLoad - coverRemoveTime;
 
 		if (Debug.isDebugBuild)
 			Debug.Log("Level Timer Stoped at: " + Time.timeSinceLevelLoad.ToString () + " defuse time: " + AppState.Instance.lastDefuseTime.ToString ());
