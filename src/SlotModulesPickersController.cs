@@ -70,9 +70,9 @@ public class SlotModulesPickersController : MonoBehaviour
 
 			// The checked picker itself is included, which is harmless because its own module is
 			// never a candidate.
-			foreach (var modulePicker2 in SlotModulePickers)
+			foreach (var picker in SlotModulePickers)
 			{
-				if(modulePicker2.currentModule == next)
+				if(picker.currentModule == next)
 				{
 					offset++;
 	
@@ -114,9 +114,9 @@ public class SlotModulesPickersController : MonoBehaviour
 				break;
 			}
 
-			foreach (var modulePicker2 in SlotModulePickers)
+			foreach (var picker in SlotModulePickers)
 			{
-				if (modulePicker2.currentModule == next)
+				if (picker.currentModule == next)
 				{
 					offset++;
 
