@@ -107,13 +107,13 @@ public class ModuleType7 : MonoBehaviour {
 
 	void UnwrapWireSetupString( string wireSetupString ) {
 		// Needs exactly four '/' sections; a missing section throws an index error.
-		string[] second1D = wireSetupString.Split('/');
-		string[] fourthStrings = second1D[0].Split(',');
-		string[] requiredPlus = second1D[1].Split(',');
-		string[] requiredMinus = second1D[2].Split(',');
-		string[] requiredWires = second1D[3].Split(',');
+		string[] sections = wireSetupString.Split('/');
+		string[] wireColors = sections[0].Split(',');
+		string[] requiredPlus = sections[1].Split(',');
+		string[] requiredMinus = sections[2].Split(',');
+		string[] requiredWires = sections[3].Split(',');
 
-		chosenWireColors = MyTools.ConvertStringArrayToInt( fourthStrings );
+		chosenWireColors = MyTools.ConvertStringArrayToInt( wireColors );
 		// Plus
 		requiredPlusPlates = new List<int>(requiredPlus.Length);
 		requiredPlusPlates.AddRange(MyTools.ConvertStringArrayToInt(requiredPlus));
