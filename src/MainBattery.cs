@@ -28,9 +28,9 @@ public class MainBattery : MonoBehaviour
 		        // range.
 		        batteryTypeIndex = UnityEngine.Random.Range(0, batteryPaths.Length);
 
-				GameObject explosive = Instantiate(Resources.Load(batteryPaths[batteryTypeIndex], typeof(GameObject))) as GameObject;
-		        explosive.transform.SetParent(transform, false);
-		        explosive.transform.localPosition = Vector3.zero;
+				GameObject battery = Instantiate(Resources.Load(batteryPaths[batteryTypeIndex], typeof(GameObject))) as GameObject;
+		        battery.transform.SetParent(transform, false);
+		        battery.transform.localPosition = Vector3.zero;
 
 		        if (infoPanel != null)
 		        {
@@ -47,9 +47,9 @@ public class MainBattery : MonoBehaviour
 
 		        batteryTypeIndex = batteryIndex;
 
-		        GameObject explosive = Instantiate(Resources.Load(batteryPaths[batteryTypeIndex], typeof(GameObject))) as GameObject;
-		        explosive.transform.SetParent(transform, false);
-		        explosive.transform.localPosition = Vector3.zero;
+		        GameObject battery = Instantiate(Resources.Load(batteryPaths[batteryTypeIndex], typeof(GameObject))) as GameObject;
+		        battery.transform.SetParent(transform, false);
+		        battery.transform.localPosition = Vector3.zero;
 
 
 		        if (infoPanel != null)
