@@ -105,14 +105,14 @@ public class ModuleType9 : MonoBehaviour {
 
 		// Select random mach
 		int randomIndex = Rnd.Range( 0, firstDimension.Length - 1 );
-		string[] secondArray = new string[4];
-		secondArray[0] = firstDimension[1];
-		secondArray[1] = firstDimension[2];
-		secondArray[2] = firstDimension[3];
-		secondArray[3] = firstDimension[4];
+		string[] letterCombinations = new string[4];
+		letterCombinations[0] = firstDimension[1];
+		letterCombinations[1] = firstDimension[2];
+		letterCombinations[2] = firstDimension[3];
+		letterCombinations[3] = firstDimension[4];
 
-		letterController.SetupLetterButtons(secondArray, randomIndex, indexForPercentMatch );
-		infoText = "  Letters: " + secondArray[randomIndex];
+		letterController.SetupLetterButtons(letterCombinations, randomIndex, indexForPercentMatch );
+		infoText = "  Letters: " + letterCombinations[randomIndex];
 		return infoText;
 	}
 
