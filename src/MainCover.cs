@@ -150,8 +150,7 @@ public class MainCover : MonoBehaviour
         }
 
         /// <summary>
-        /// No caller is shown here; with no code call these likely run from events on the cover
-        /// animation.
+        /// Called from an event on the cover animation.
         /// </summary>
         private void AdjustTickSoundOnTimer()
         {

@@ -68,7 +68,7 @@ public class TimeSubtractionDisplay : MonoBehaviour
     }
 
     /// <summary>
-    /// Not called from this class; it is presumably wired up as an animation event.
+    /// Expected to be called from an animation event.
     /// </summary>
     void SetInactive()
     {
