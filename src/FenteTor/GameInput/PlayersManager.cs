@@ -35,9 +35,9 @@ namespace FenteTor.GameInput {
 				
 				// In the editor, players always start on the keyboard, whatever the settings say.
 				if ((Platform.IsStandalone && S.AssignKeyboardControllToPlayersAtStart) || Platform.IsEditor) {
-					Player temp = new Player(p);
-					temp.AssignKeyboardController();
-					_players.Add(temp);
+					Player player = new Player(p);
+					player.AssignKeyboardController();
+					_players.Add(player);
 				} 
 				else { // for mobile version - user must assign a GamePad
 					_players.Add(new Player(p));
