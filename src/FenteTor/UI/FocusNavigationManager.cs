@@ -186,8 +186,8 @@ namespace FenteTor.UI
     private void ResetFocusTarget(bool preferPriority) {
       FocusableElement target = null;
       if(preferPriority) {
-        int policiesCount = _viableFocusTargets.Select(f => f.FocusPriority).Distinct().Count();
-        if(policiesCount > 1) {
+        int prioritiesCount = _viableFocusTargets.Select(f => f.FocusPriority).Distinct().Count();
+        if(prioritiesCount > 1) {
           target = SelectHighestPriorytyFocusable();
         }
         if(target == null) {
