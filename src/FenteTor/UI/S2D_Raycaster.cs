@@ -240,7 +240,7 @@ namespace FenteTor.UI
             {
                 var touchPos = UsedCamera.ScreenToWorldPoint(Input.GetTouch(i).position);
                 // A zero direction gives a point test: whatever collider holds the touch point.
-                _hit = Physics2D.Raycast((Vector2)touchPos, Vector2.zero, 1f, _raycastInputMask);
+                _hit = Physics2D.Raycast(touchPos, Vector2.zero, 1f, _raycastInputMask);
 
 
                 FingerPositions.Add(new FingerIDPos(Input.GetTouch(i).fingerId, touchPos));
