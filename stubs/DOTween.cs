@@ -125,7 +125,7 @@ namespace DG.Tweening
         }
     }
 
-    internal sealed class DOTweenRunner : MonoBehaviour
+    internal sealed class DOTweenComponent : MonoBehaviour
     {
         internal readonly List<Tween> tweens = new List<Tween>();
 
@@ -141,9 +141,9 @@ namespace DG.Tweening
 
     public static class DOTween
     {
-        private static DOTweenRunner _runner;
+        private static DOTweenComponent _runner;
 
-        internal static DOTweenRunner Runner
+        internal static DOTweenComponent Runner
         {
             get
             {
@@ -151,7 +151,7 @@ namespace DG.Tweening
                 {
                     GameObject go = new GameObject("[DOTween]");
                     UnityEngine.Object.DontDestroyOnLoad(go);
-                    _runner = go.AddComponent<DOTweenRunner>();
+                    _runner = go.AddComponent<DOTweenComponent>();
                 }
                 return _runner;
             }
