@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class AppModel
 {
-    private static readonly AppModel instance = new[] { new AppModel() }[0];
+    private static readonly AppModel instance = new AppModel();
 
     public static AppModel Instance { get { return instance; } }
 
