@@ -195,7 +195,7 @@ public class AboutFullScene : SceneManagerBase {
 		decimal discount = discountInt / (decimal) 100;
 		// Back-computes a list price from the real price: 5.99 at 40% gives 9.983, ceiling 10,
 		// minus 0.01 gives 9.99.
-		decimal preDiscountPrice = price / ((decimal) 1 - discount);
+		decimal preDiscountPrice = price / (1 - discount);
 		preDiscountPrice = decimal.Ceiling(preDiscountPrice);
 		// These three currencies keep the whole-number ceiling with no .99 ending.
 		if(isoCode != "JPY" && isoCode != "HUF" && isoCode != "TWD") {
