@@ -94,7 +94,7 @@ public class GlobalStatsDisplayer : MonoBehaviour
 
     }
 
-    void OnSceneChanged(Scene scene0, Scene scene1)
+    void OnSceneChanged(Scene previousScene, Scene newScene)
     {
         if (Debug.isDebugBuild) Debug.Log("GLOBAL STATS DISPLAYER: Scene changed received");
         CheckToShowGlobalNews();

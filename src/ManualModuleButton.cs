@@ -26,16 +26,16 @@ public class ManualModuleButton : S2D_Button
 
         // Buttons laid out three per row: the first column aligns left, the middle centre, the
         // last right.
-        var t = transform.GetSiblingIndex()%3;
-        if (t == 0)
+        var column = transform.GetSiblingIndex()%3;
+        if (column == 0)
         {
             _moduleNameLabel.alignment = TextAlignmentOptions.Left;
         }
-        else if (t == 1)
+        else if (column == 1)
         {
             _moduleNameLabel.alignment = TextAlignmentOptions.Center;
         }
-        else if(t == 2)
+        else if(column == 2)
         {
             _moduleNameLabel.alignment = TextAlignmentOptions.Right;
         }

@@ -65,8 +65,8 @@ public class SettingsScene : SceneManagerBase
 	/// </summary>
 	void OnShortcutClicked(S2D_Clickable clicked)
 	{
-		int currentD = PrefsManager.GetTotalGamesWonCount();
-		PrefsManager.SetTotalGamesWonCount(currentD + 1);
+		int gamesWon = PrefsManager.GetTotalGamesWonCount();
+		PrefsManager.SetTotalGamesWonCount(gamesWon + 1);
 		LevelManager.Instance.LoadLevel("03a_Win");
 	}
 
