@@ -27,8 +27,8 @@ public class LoadingScene : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Has no caller in this class, so it has to be wired up from outside, for example through an
-	/// event, and only then does the target scene load.
+	/// Sent by name from the MenuElementDecipher on this object when its reveal ends; only then does
+	/// the target scene load.
 	/// </summary>
 	private void OnDecypherFinished()
 	{
