@@ -10,7 +10,7 @@ public class AppState
     /// <summary>
     /// Singleton for state that lasts only for the session. Nothing here is persisted.
     /// </summary>
-    private static readonly AppState instance = new[] {new AppState()}[0];
+    private static readonly AppState instance = new AppState();
 
     public static AppState Instance { get { return instance; } }
 
