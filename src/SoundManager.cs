@@ -35,7 +35,7 @@ public class SoundManager : MonoBehaviour
     {
         // Loads the saved music volume, which PlayMusic and ChangeMusicVolume then use as the
         // base.
-        originalMusicVolume = PersistentData.GetFloat("music_volume", 0.8f);
+        originalMusicVolume = PersistentData.GetFloat(SaveKeys.MUSIC_VOLUME_KEY, 0.8f);
     }
 
 
