@@ -145,19 +145,19 @@ public class CameraResolution
         // not swapped, so portrait sizes below 1 come out as Other.
         if (currentRatio > 1.7 && currentRatio < 1.8)
         {
-            return global::ScreenType.FullHD;
+            return ScreenType.FullHD;
         }
         else if (currentRatio > 1.3 && currentRatio < 1.4)
         {
-            return global::ScreenType.FourByThree;
+            return ScreenType.FourByThree;
         }
         else if (currentRatio > 2.1 && currentRatio < 2.2)
         {
-            return global::ScreenType.iPhoneX;
+            return ScreenType.iPhoneX;
         }
         else
         {
-            return global::ScreenType.Other;
+            return ScreenType.Other;
         }
     }
 
