@@ -45,10 +45,10 @@ public class ScreenResolutonChecker : MonoBehaviour
 
     private static void SpawnNewResolutionChecker()
     {
-        GameObject screenCheckerPrefab = new GameObject("ResolutionChecker");
-        var checker = screenCheckerPrefab.AddComponent<ScreenResolutonChecker>();
+        GameObject screenCheckerObject = new GameObject("ResolutionChecker");
+        var checker = screenCheckerObject.AddComponent<ScreenResolutonChecker>();
         // Kept across scene loads so the polling and the subscribers survive.
-        DontDestroyOnLoad(screenCheckerPrefab);
+        DontDestroyOnLoad(screenCheckerObject);
 
         _instance = checker;
         _instance.Init();
