@@ -45,9 +45,7 @@ public class CoroutineRuner : MonoBehaviour
 	private static void Spawn ()
 	{
 		GameObject go = new GameObject ("CoroutineHolder");
-		CoroutineRuner  newInstance = go.AddComponent<CoroutineRuner> ();
-
-		_instance = newInstance;
+		_instance = go.AddComponent<CoroutineRuner> ();
 	}
 
 	/// <summary>

@@ -101,9 +101,7 @@ public class FocusableElement_OLD : MonoBehaviour
     {
         // Screen pixels, later used as the pointer's anchored position, so the two agree only when
         // canvas units equal pixels.
-        Vector2 newPos = Camera.main.WorldToScreenPoint(transform.position);
-
-        return newPos;
+        return Camera.main.WorldToScreenPoint(transform.position);
 
     }
 

@@ -17,8 +17,7 @@ public class VideoTool_Standard : VideoTool_Base
 		// them, so the file is assumed present there.
 		if (Platform.Current != PlatformType.Android || Platform.IsEditor)
 		{
-			bool fileExists = File.Exists(_videoFileUrl);
-			if (!fileExists) return false;
+			if (!File.Exists(_videoFileUrl)) return false;
 		}
 		else
 		{
