@@ -119,7 +119,7 @@ public class ManualThemes : NonSpawnSingletonGO<ManualThemes> {
 		get {
 			if (!_fontMultiplierLoaded) {
 
-				_currentFontMultiplierRef = PersistentData.GetFloat("manualFontSize", -1);
+				_currentFontMultiplierRef = PersistentData.GetFloat(SaveKeys.EXPERT_MANUAL_FONT_SIZE, -1);
 
 				if (_currentFontMultiplierRef < 0) {
 					_currentFontMultiplierRef = Platform.IsTouchOnly ? 1f : 0.8f;
@@ -146,7 +146,7 @@ public class ManualThemes : NonSpawnSingletonGO<ManualThemes> {
 					E_FontMultiplierChanged(_currentFontMultiplierRef);
 				}
 
-				PersistentData.SetFloat("manualFontSize", _currentFontMultiplierRef);
+				PersistentData.SetFloat(SaveKeys.EXPERT_MANUAL_FONT_SIZE, _currentFontMultiplierRef);
 
 				_scroller.RecalculateContentSizes(false);
 			}
